@@ -1,0 +1,22 @@
+namespace ISimpleDOM {
+	using System;
+	using System.Runtime.CompilerServices;
+	using System.Runtime.InteropServices;
+
+	[ComImport]
+	[TypeIdentifier]
+	[Guid("1814CEEB-49E2-407F-AF99-FA755A7D2607")]
+	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	public interface ISimpleDOMNode {
+		[IndexerName("nodeInfo")]
+		ushort this[[MarshalAs(UnmanagedType.BStr)] out string nodeName, out short nameSpaceID, [MarshalAs(UnmanagedType.BStr)] out string nodeValue, out uint numChildren, out uint uniqueID] { get; }
+
+		[return: MarshalAs(UnmanagedType.Interface)]
+		ISimpleDOMNode get_childAt([In]uint childIndex);
+
+		string innerHTML {
+			[return: MarshalAs(UnmanagedType.BStr)]
+			get;
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace IEEnhance
+{
+  public delegate void MoveToSpellingErrorDelegate(Enum.SpellingErrorNavigationDirection dir);
+}

@@ -1,0 +1,11 @@
+namespace IEEnhance
+{
+	public class Enum
+	{
+		public enum SpellingErrorNavigationDirection
+		{
+			next,
+			previous
+		}
+	}
+}

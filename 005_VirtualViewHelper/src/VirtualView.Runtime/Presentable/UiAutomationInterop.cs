@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+// Managed interop assembly containing definitions of Windows UI Automation interfaces.
+
+namespace UIAutomationClient {
+    [StructLayout(LayoutKind.Sequential, Pack = 4), TypeIdentifier("944de083-8fb8-45cf-bcb7-c477acb2f897", "UIAutomationClient.tagRECT")]
+    public struct tagRECT {
+        public int left;
+
+        public int top;
+
+        public int right;
+
+        public int bottom;
+    }
+
+    [ComImport, CompilerGenerated, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier, Guid("4042C624-389C-4AFC-A630-9DF854A541FC")]
+    public interface IUIAutomationTreeWalker {
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IUIAutomationElement GetParentElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
+
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IUIAutomationElement GetFirstChildElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
+
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IUIAutomationElement GetNextSiblingElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
+    }
+}
