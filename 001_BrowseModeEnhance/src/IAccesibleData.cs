@@ -8,8 +8,7 @@ namespace ISimpleDOM {
 	[Guid("1814CEEB-49E2-407F-AF99-FA755A7D2607")]
 	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 	public interface ISimpleDOMNode {
-		[IndexerName("nodeInfo")]
-		ushort this[[MarshalAs(UnmanagedType.BStr)] out string nodeName, out short nameSpaceID, [MarshalAs(UnmanagedType.BStr)] out string nodeValue, out uint numChildren, out uint uniqueID] { get; }
+		ushort get_nodeInfo([MarshalAs(UnmanagedType.BStr)] out string nodeName, out short nameSpaceID, [MarshalAs(UnmanagedType.BStr)] out string nodeValue, out uint numChildren, out uint uniqueID);
 
 		[return: MarshalAs(UnmanagedType.Interface)]
 		ISimpleDOMNode get_childAt([In]uint childIndex);

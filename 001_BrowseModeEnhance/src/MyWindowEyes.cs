@@ -265,6 +265,30 @@ namespace BrowseModeEnhance
         #endregion
 
         #region methods
+        // attach to the running Window-Eyes and set everything up; false when Window-Eyes is not running
+        public bool Init()
+        {
+            try
+            {
+                weapp = new WindowEyes.Application();
+                weapp.ClientIdentify(System.Diagnostics.Process.GetCurrentProcess().Id);
+                ci = weapp.ClientInformation;
+                sos = weapp.SharedObjects;
+                myStrings = weapp.Strings(myXMLFile);
+                weapp.OnHotkey2 += weapp_OnHotkey2;
+                sos.OnStateChange += SharedObjects_OnStateChange;
+                ci.OnShutdown += Program.CloseMe;
+                myMenu = new Menu();
+                SharedObjectsQuery();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                MyDebug.Exception(ex);
+                return false;
+            }
+        }
+
         public void ShowHelp()
         {
             if (SO_StandardHelpDialog != null)

@@ -4,7 +4,6 @@ namespace BrowseModeEnhance {
 	using System.Windows.Forms;
 	using System.Xml.Schema;
 	using System.Xml.Serialization;
-	using BrowseModeEnhance.Properties;
 	using ISimpleDOM;
 	using HtmlAgilityPack;
 	using System.Xml.XPath;

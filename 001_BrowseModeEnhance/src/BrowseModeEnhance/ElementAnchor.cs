@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Interfaces.Enums;
 using HtmlAgilityPack;
 
 namespace BrowseModeEnhance

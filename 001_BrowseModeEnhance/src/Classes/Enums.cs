@@ -2,6 +2,12 @@ namespace BrowseModeEnhance
 {
     public class Enums
     {
+        public enum ExitCode
+        {
+            alreadyRunning = 1,
+            cantInitMyWindowEyes = 2,
+            exceptionLoadingRunning = 3
+        }
         public enum Host
         {
             unknown = 0,

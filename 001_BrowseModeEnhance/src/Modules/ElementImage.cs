@@ -1,5 +1,4 @@
 using System;
-using Window_Eyes_SDK;
 
 namespace BrowseModeEnhance
 {

@@ -128,7 +128,7 @@ namespace BrowseModeEnhance {
                 string[] _split1 = element.Attributes.Split('\0');
                 foreach (string attrib in _split1) {
                     if(attrib.Length>0) {
-                        string[] _split2 = attrib.Split('=');
+                        string[] _split2 = attrib.Split(new[] { '=' }, 2);
                         if (_split2.Length > 1) {
                             tempAttribs.Add(_split2[0].Trim(), _split2[1].Trim());
                         }

@@ -29,6 +29,7 @@ namespace WindowEyes {
 		[return: MarshalAs(UnmanagedType.Struct)]
 		[DispId(6)]
 		object get_Style([MarshalAs(UnmanagedType.BStr)][In]string Name);
+		dynamic Style { get; }
 
 		object NativeInterface {
 			[DispId(7)]
@@ -86,6 +87,7 @@ namespace WindowEyes {
 		dialogCreated = 272,
 		dialogClosing = 16,
 		buttonClicked = 0,
+		pressed = 0, eventClicked = 0, dialogActivate = 0,
 		buttonDisable = 4,
 		buttonDoubleClicked = 5,
 		buttonFocus = 6,

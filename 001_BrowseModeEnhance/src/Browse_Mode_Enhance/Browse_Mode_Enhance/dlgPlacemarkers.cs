@@ -103,6 +103,15 @@ namespace BrowseModeEnhance
                             break;
                     }
                     break;
+                case "chkShowAll":
+                    switch (dEvent)
+                    {
+                        case DialogEvent.pressed:
+                            System.Threading.Tasks.Task.Factory.StartNew(() => chkShowAllClicked(dControl));
+                            Handled = true;
+                            break;
+                    }
+                    break;
                 case "lvPlacemarkers":
                     switch (dEvent)
                     {
@@ -262,7 +271,7 @@ namespace BrowseModeEnhance
                         {
                             try
                             {
-                                var item = lv.NewItem();
+                                dynamic item = lv.NewItem();
                                 item.Text[0] = pm.HotkeyID <= 9 ? System.Convert.ToString(pm.HotkeyID) : Program.myWindowEyes.myStrings("NONE");
                                 item.Insert(lv.items.Count);
                                 item.Text[1] = pm.Name;
@@ -286,7 +295,7 @@ namespace BrowseModeEnhance
 
         bool IsAdding()
         {
-            return myDialog["lvPlacemarkers"].Items.Selected.Count == 0;
+            return myDialog["lvPlacemarkers"].items.Selected.Count == 0;
         }
 
         void btnAddClicked(Control sender)

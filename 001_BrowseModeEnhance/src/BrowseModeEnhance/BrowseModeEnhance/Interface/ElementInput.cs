@@ -1,5 +1,4 @@
 using System;
-using BrowseModeEnhance.Elements;
 
 namespace BrowseModeEnhance
 {
@@ -60,7 +59,7 @@ namespace BrowseModeEnhance
             string id = element.element["id"];
             if (!string.IsNullOrEmpty(id))
             {
-                dynamic iDocument = element.nativeInterface.Document;
+                dynamic iDocument = element.nativeInterface.document;
                 if (iDocument != null)
                 {
                     dynamic list = iDocument.getElementsByTagName("label");

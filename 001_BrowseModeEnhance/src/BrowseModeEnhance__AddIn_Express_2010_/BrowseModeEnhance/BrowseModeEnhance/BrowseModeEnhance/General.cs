@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using System.Text;
-using AccessibilityEditor;
-using accPropertyExplorer;
 using WindowEyes;
 using IAccessible2Lib;
 using System.Reflection;
 using System.IO;
-using accLib;
 using System.Runtime.InteropServices;
 using ISimpleDOM;
 using System.Windows.Forms;

@@ -1,0 +1,277 @@
+// Stand-in for the running Window-Eyes: reads host commands from standard input, one a line, once the program's
+// message loop runs, and prints what a user would hear and see. Work that the program starts from Window-Eyes'
+// calls runs on a scheduler that knows when all of it is done or waiting, so each command's output is complete
+// before the next command is read. The commands are listed in the README.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace WindowEyes
+{
+    static class Host
+    {
+        static bool started;
+        static readonly Queue<Action> events = new Queue<Action>();
+        static readonly List<Dialog> dialogs = new List<Dialog>();
+        static readonly List<Menu> menus = new List<Menu>();
+        static readonly AppScheduler scheduler = new AppScheduler();
+        internal static Window FocusedWindow = new Window();
+
+        internal static void Start()
+        {
+            if (started) return;
+            started = true;
+            System.Windows.Forms.Application.Idle += Ready;
+            SharedObjects.Running.Set("com.GWMicro.GWToolkit.StandardHelpDialog", new GWToolkit.StandardHelpDialog());
+            SharedObjects.Running.Set("com.GWMicro.GWToolkit.CheckForUpdate", new GWToolkit.CheckForUpdate());
+        }
+
+        static void Ready(object sender, EventArgs e)
+        {
+            System.Windows.Forms.Application.Idle -= Ready;
+            new Thread(ReadCommands) { IsBackground = true }.Start();
+        }
+
+        internal static void Print(string text)
+        {
+            lock (Console.Out)
+            {
+                Console.Out.WriteLine(text);
+                Console.Out.Flush();
+            }
+        }
+
+        internal static void Queue(Action a)
+        {
+            lock (events) events.Enqueue(a);
+        }
+
+        internal static Menu AddMenu(Menu m)
+        {
+            lock (menus) menus.Add(m);
+            return m;
+        }
+
+        internal static void OpenDialog(Dialog d)
+        {
+            lock (dialogs) dialogs.Add(d);
+            Print("dialog opened: " + d.title);
+        }
+
+        internal static bool CloseDialog(Dialog d)
+        {
+            lock (dialogs)
+                if (!dialogs.Remove(d)) return false;
+            Print("dialog closed: " + d.title);
+            return true;
+        }
+
+        static Dialog TopDialog
+        {
+            get { lock (dialogs) return dialogs.LastOrDefault(); }
+        }
+
+        static Application[] Apps
+        {
+            get { lock (Application.attached) return Application.attached.ToArray(); }
+        }
+
+        static void ReadCommands()
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Print("> " + line);
+                if (line == "quit") break;
+                string command = line;
+                Run(() => Execute(command));
+            }
+            Run(() => { foreach (var app in Apps) app.ClientInformation.RaiseShutdown(); });
+        }
+
+        // runs one piece of Window-Eyes' work for the program, then the events it queued, each when all is settled
+        static void Run(Action a)
+        {
+            Task.Factory.StartNew(a, CancellationToken.None, TaskCreationOptions.None, scheduler);
+            while (true)
+            {
+                scheduler.WaitSettled();
+                lock (events)
+                {
+                    if (events.Count == 0) return;
+                    a = events.Dequeue();
+                }
+                Task.Factory.StartNew(a, CancellationToken.None, TaskCreationOptions.None, scheduler);
+            }
+        }
+
+        static void Execute(string line)
+        {
+            string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string arg1 = words.Length > 1 ? words[1] : string.Empty, rest = words.Length > 2 ? words[2] : string.Empty;
+            try
+            {
+                switch (words[0])
+                {
+                    case "page":
+                        string path = Path.GetFullPath(rest.Split(' ')[0]);
+                        string url = rest.Contains(" ") ? rest.Substring(rest.IndexOf(' ') + 1) : new Uri(path).AbsoluteUri;
+                        var classes = new Dictionary<string, string> { { "ie", "Internet Explorer_Server" }, { "mozilla", "MozillaContentWindowClass" }, { "chrome", "Chrome_RenderWidgetHostHWND" } };
+                        FocusedWindow = new Window { ClassName = classes[arg1], BrowseMode2 = new BrowseMode2(path, url, arg1) };
+                        Print("page: " + url);
+                        break;
+                    case "window":
+                        FocusedWindow = new Window { ClassName = arg1 };
+                        break;
+                    case "goto":
+                        FocusedWindow.BrowseMode2.GoTo(line.Substring(5).Trim());
+                        Apps[0].Speech.Speak(FocusedWindow.BrowseMode2.Line);
+                        break;
+                    case "next":
+                    case "prior":
+                        FocusedWindow.BrowseMode2.Move(words[0] == "next" ? 1 : -1);
+                        Apps[0].Speech.Speak(FocusedWindow.BrowseMode2.Line);
+                        break;
+                    case "hotkey":
+                        var id = (HotkeyID)Enum.Parse(typeof(HotkeyID), arg1);
+                        int parameter = rest.Length > 0 ? int.Parse(rest) : 0;
+                        if (!Apps.Select(app => app.RaiseHotkey(id, parameter)).ToList().Contains(true)) Print("hotkey not taken: " + arg1);
+                        break;
+                    case "menu":
+                        foreach (var m in menus.ToArray()) m.proc(m, arg1);
+                        break;
+                    case "help":
+                        foreach (var app in Apps)
+                        {
+                            object help = app.ClientInformation.ScriptHelp;
+                            if (help is Delegate) ((Delegate)help).DynamicInvoke();
+                            else if (help != null) app.Speech.Speak(help.ToString());
+                        }
+                        break;
+                    case "toolkit":
+                        SharedObjects.Running.Set("com.GWMicro.GWToolkit.StandardHelpDialog", arg1 == "load" ? new GWToolkit.StandardHelpDialog() : null);
+                        SharedObjects.Running.Set("com.GWMicro.GWToolkit.CheckForUpdate", arg1 == "load" ? new GWToolkit.CheckForUpdate() : null);
+                        break;
+                    case "show":
+                        ShowDialog();
+                        break;
+                    default:
+                        DialogCommand(words[0], arg1, rest);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Print("host command failed: " + e.Message);
+            }
+        }
+
+        static void ShowDialog()
+        {
+            var d = TopDialog;
+            if (d == null)
+            {
+                Print("no dialog");
+                return;
+            }
+            Print("dialog: " + d.title);
+            foreach (var c in d.controls.Where(c => c.Visible))
+                Print("  " + c.id + " (" + c.type + (c.Enabled ? "" : ", disabled") + (c.Default ? ", default" : "") + "): " + (c.Shown ?? "").Replace("\r\n", "\n").Replace("\n", "\n    "));
+        }
+
+        // press, type, choose, select and focus act on a control of the dialog on top, as a user would
+        static void DialogCommand(string verb, string controlId, string text)
+        {
+            var d = TopDialog;
+            Control c = d?[controlId];
+            if (c == null || !c.Enabled || !c.Visible)
+            {
+                Print(c == null ? "no such control: " + controlId : controlId + " is disabled");
+                return;
+            }
+            switch (verb)
+            {
+                case "press":
+                    if (c is CheckBox)
+                    {
+                        if (c.type == "radiobutton")
+                            foreach (var radio in d.controls.Where(r => r.type == "radiobutton")) ((CheckBox)radio).Checked = radio == c;
+                        else
+                            ((CheckBox)c).Checked = ((CheckBox)c).Checked != CheckState.csChecked;
+                    }
+                    d.Raise(c, (int)DialogEvent.buttonClicked);
+                    break;
+                case "type":
+                    c.Text = text;
+                    d.Raise(c, (int)DialogEvent.editboxUpdate);
+                    break;
+                case "choose":
+                    var combo = (ComboBox)c;
+                    combo.selectedItem = combo.entries.FindIndex(e => e.Key == text);
+                    d.Raise(c, (int)DialogEvent.comboboxSelectionChange);
+                    break;
+                case "select":
+                    var list = (ListViewControl)c;
+                    for (int i = 0; i < list.rows.Count; i++) list.rows[i].Selected = i == int.Parse(text) - 1;
+                    d.Raise(c, (int)DialogEvent.listviewItemChanged, int.Parse(text) - 1);
+                    break;
+                case "focus":
+                    var old = d.focused;
+                    d.focused = c;
+                    if (old != null && old != c) d.Raise(old, FocusEvent(old.type, false));
+                    d.Raise(c, FocusEvent(c.type, true));
+                    break;
+                default:
+                    Print("unknown host command: " + verb);
+                    break;
+            }
+        }
+
+        static int FocusEvent(string type, bool focus)
+        {
+            switch (type)
+            {
+                case "editbox": return (int)(focus ? DialogEvent.editboxFocus : DialogEvent.editboxBlur);
+                case "combobox": return (int)(focus ? DialogEvent.comboboxFocus : DialogEvent.comboboxBlur);
+                case "listview": return (int)(focus ? DialogEvent.listviewFocus : DialogEvent.listviewBlur);
+                default: return (int)(focus ? DialogEvent.buttonFocus : DialogEvent.buttonBlur);
+            }
+        }
+
+        // runs each task on a thread of its own, and tells when every one has ended or is waiting
+        class AppScheduler : TaskScheduler
+        {
+            readonly List<Thread> threads = new List<Thread>();
+
+            protected override void QueueTask(Task task)
+            {
+                var thread = new Thread(() =>
+                {
+                    TryExecuteTask(task);
+                    lock (threads) threads.Remove(Thread.CurrentThread);
+                }) { IsBackground = true };
+                lock (threads) threads.Add(thread);
+                thread.Start();
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => false;
+
+            protected override IEnumerable<Task> GetScheduledTasks() => Enumerable.Empty<Task>();
+
+            bool Busy
+            {
+                get { lock (threads) return threads.Any(t => (t.ThreadState & ThreadState.WaitSleepJoin) == 0); }
+            }
+
+            public void WaitSettled()
+            {
+                for (int calm = 0; calm < 3; calm = Busy ? 0 : calm + 1) Thread.Sleep(10);
+            }
+        }
+    }
+}
