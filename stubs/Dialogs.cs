@@ -39,6 +39,7 @@ namespace WindowEyes
                 control.type = c.Name;
                 control.dialog = d;
                 control.Text = c.InnerText.Trim();
+                if (control is CheckBox) ((CheckBox)control).Checked = c.GetAttribute("checked") == "1";
                 d.controls.Add(control);
             }
             d.focused = d.controls.FirstOrDefault(c => c.type != "static");

@@ -39,7 +39,7 @@ namespace WindowEyes
         {
             lock (Console.Out)
             {
-                Console.Out.WriteLine(text);
+                Console.Out.WriteLine(text.Replace("\r\n", "\n"));
                 Console.Out.Flush();
             }
         }
@@ -140,7 +140,9 @@ namespace WindowEyes
                     case "hotkey":
                         var id = (HotkeyID)Enum.Parse(typeof(HotkeyID), arg1);
                         int parameter = rest.Length > 0 ? int.Parse(rest) : 0;
-                        if (!Apps.Select(app => app.RaiseHotkey(id, parameter)).ToList().Contains(true)) Print("hotkey not taken: " + arg1);
+                        if (Apps.Select(app => app.RaiseHotkey(id, parameter)).ToList().Contains(true)) break;
+                        if (id == HotkeyID.hkLine) Apps[0].ExecuteHotkey(id, null); // Window-Eyes' own action
+                        else Print("hotkey not taken: " + arg1);
                         break;
                     case "menu":
                         foreach (var m in menus.ToArray()) m.proc(m, arg1);
