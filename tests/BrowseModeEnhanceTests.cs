@@ -89,11 +89,16 @@ goto (//p)[1]
 hotkey hkBrowseModeElementProperties
 press chkAdvanced
 show
+press btnClose
+goto //a
+hotkey hkBrowseModeElementProperties
+show
 quit
 ");
         Assert.Contains("Tag: P\n    Text: Blue on yellow.", output);
         Assert.Contains("Foreground: blue, rgb(0,0,255), #0000FF, hsl(160,240,120)", output);
         Assert.Contains("Source: <P style=\"color: #0000FF; background-color: rgb(255, 255, 0); font-weight: bold\">Blue on yellow.</P>", output);
+        Assert.Contains("Link: https://www.example.org/about?x=1\n    Image: logo.png\n    Source: <A href=\"https://www.example.org/about?x=1\">", output);
     }
 
     [Fact]
