@@ -40,7 +40,6 @@ namespace WindowEyes
 
         public string Placemarkers
         {
-            get { return string.Join("^", placemarkers); }
             set { placemarkers = string.IsNullOrEmpty(value) ? new string[0] : value.Split('^'); }
         }
 
