@@ -13,4 +13,4 @@ fi
 dotnet build WindowEyesAddons.slnx -nologo -v q
 export MONO_IOMAP=all temp="${temp:-/tmp}"
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none
+xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none -noshadow

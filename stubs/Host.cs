@@ -44,6 +44,15 @@ namespace WindowEyes
             }
         }
 
+        internal static readonly AutoResetEvent spoken = new AutoResetEvent(false);
+        static bool awaitSpeech;
+
+        internal static void Speak(string text)
+        {
+            Print("speak: " + text);
+            spoken.Set();
+        }
+
         internal static void Queue(Action a)
         {
             lock (events) events.Enqueue(a);
@@ -90,6 +99,8 @@ namespace WindowEyes
                 if (line == "quit") break;
                 string command = line;
                 Run(() => Execute(command));
+                if (awaitSpeech) spoken.WaitOne(10000);
+                awaitSpeech = false;
             }
             Run(() => { foreach (var app in Apps) app.ClientInformation.RaiseShutdown(); });
         }
@@ -122,11 +133,11 @@ namespace WindowEyes
                         string path = Path.GetFullPath(rest.Split(' ')[0]);
                         string url = rest.Contains(" ") ? rest.Substring(rest.IndexOf(' ') + 1) : new Uri(path).AbsoluteUri;
                         var classes = new Dictionary<string, string> { { "ie", "Internet Explorer_Server" }, { "mozilla", "MozillaContentWindowClass" }, { "chrome", "Chrome_RenderWidgetHostHWND" } };
-                        FocusedWindow = new Window { ClassName = classes[arg1], BrowseMode2 = new BrowseMode2(path, url, arg1) };
+                        FocusedWindow = new Window(classes[arg1]) { BrowseMode2 = new BrowseMode2(path, url, arg1) };
                         Print("page: " + url);
                         break;
                     case "window":
-                        FocusedWindow = new Window { ClassName = arg1 };
+                        FocusedWindow = new Window(arg1);
                         break;
                     case "goto":
                         FocusedWindow.BrowseMode2.GoTo(line.Substring(5).Trim());
@@ -159,6 +170,12 @@ namespace WindowEyes
                         SharedObjects.Running.Set("com.GWMicro.GWToolkit.StandardHelpDialog", arg1 == "load" ? new GWToolkit.StandardHelpDialog() : null);
                         SharedObjects.Running.Set("com.GWMicro.GWToolkit.CheckForUpdate", arg1 == "load" ? new GWToolkit.CheckForUpdate() : null);
                         break;
+                    case "notificationbar":
+                        ShowNotificationBar(line.Substring(words[0].Length).Split('|'));
+                        break;
+                    case "call":
+                        CallSharedObject(arg1, rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                        break;
                     case "show":
                         ShowDialog();
                         break;
@@ -171,6 +188,52 @@ namespace WindowEyes
             {
                 Print("host command failed: " + e.Message);
             }
+        }
+
+        // a notification bar in the active window: a text, whose message IEEnhance reads from its AccessKey, and
+        // buttons (NAME or NAME=STATUS); it raises the system alert as a win event and as a UI Automation event, and
+        // the host reads the next command once something has been spoken (at most 10 s later)
+        internal static void ShowNotificationBar(string[] parts)
+        {
+            var bar = new Window("Frame Notification Bar", Apps[0].ActiveWindow);
+            var text = bar.element.Add(new UIAutomationClient.UIElement(UIAutomationClient.UIA_ControlTypeIds.UIA_TextControlTypeId));
+            text[UIAutomationClient.UIA_PropertyIds.UIA_AccessKeyPropertyId] = parts[0].Trim();
+            foreach (string button in parts.Skip(1).Select(b => b.Trim()))
+                bar.element.Add(new UIAutomationClient.UIElement(UIAutomationClient.UIA_ControlTypeIds.UIA_ButtonControlTypeId, button.Split('=')[0]))
+                    [UIAutomationClient.UIA_PropertyIds.UIA_ItemStatusPropertyId] = button.Contains("=") ? button.Substring(button.IndexOf('=') + 1) : "";
+            Print("notification bar: " + string.Join(" | ", parts.Select(p => p.Trim())));
+            spoken.Reset();
+            awaitSpeech = true;
+            NotifyWinEvent(EVENT_SYSTEM_ALERT, new IntPtr(bar.Handle), OBJID_CLIENT, 0);
+            UIAutomationClient.CUIAutomation.RaiseAutomationEvent(UIAutomationClient.UIA_EventIds.UIA_SystemAlertEventId, bar.element);
+        }
+
+        const uint EVENT_SYSTEM_ALERT = 2;
+        const int OBJID_CLIENT = -4;
+
+        [System.Runtime.InteropServices.DllImport("libwinapi.so")]
+        static extern void NotifyWinEvent(uint eventType, IntPtr hwnd, int idObject, int idChild);
+
+        // what another script does with a shared object: reads a property, sets it (with a value), or calls a method
+        // (with its arguments; numbers are passed as int), and prints what comes back
+        static void CallSharedObject(string name, string[] args)
+        {
+            object so = SharedObjects.Running.Get(name, 0);
+            if (so == null)
+            {
+                Print("no shared object: " + name);
+                return;
+            }
+            var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase;
+            object[] values = args.Skip(1).Select(a => int.TryParse(a, out int n) ? (object)n : a).ToArray();
+            var property = so.GetType().GetProperty(args[0], flags);
+            if (property != null && values.Length == 1)
+            {
+                property.SetValue(so, values[0]);
+                return;
+            }
+            object result = property != null ? property.GetValue(so) : so.GetType().GetMethod(args[0], flags).Invoke(so, values);
+            if (result != null) Print(args[0] + ": " + result);
         }
 
         static void ShowDialog()

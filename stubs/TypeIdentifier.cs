@@ -18,3 +18,13 @@ namespace ISimpleDOM
     [AttributeUsage(AttributeTargets.All)]
     class TypeIdentifierAttribute : WindowEyes.TypeIdentifierAttribute { }
 }
+
+namespace UIAutomationClient
+{
+    [AttributeUsage(AttributeTargets.All)]
+    class TypeIdentifierAttribute : WindowEyes.TypeIdentifierAttribute
+    {
+        public TypeIdentifierAttribute() { }
+        public TypeIdentifierAttribute(string scope, string identifier) { }
+    }
+}

@@ -24,9 +24,6 @@ namespace WindowEyes {
   [TypeIdentifier("9aa48166-4d1c-4c57-b543-4b596c5e1c2f", "WindowEyes.ApplicationEvents_OnHotkeyEventHandler")]
   public delegate bool ApplicationEvents_OnHotkeyEventHandler([In] WindowEyes.HotkeyID id, [In] bool IsBeforeAction, [In] bool DefaultActionAborted);
 
-  [TypeIdentifier("9aa48166-4d1c-4c57-b543-4b596c5e1c2f", "WindowEyes.ClientInformationEvents_OnShutdownEventHandler")]
-  public delegate void ClientInformationEvents_OnShutdownEventHandler();
-
   [TypeIdentifier("9aa48166-4d1c-4c57-b543-4b596c5e1c2f", "WindowEyes.CursorKeyActions")]
   public enum CursorKeyActions {
     ckaUndefined,

@@ -22,7 +22,7 @@ namespace UIAutomationClient {
     IUIAutomationElementArray FindAll([In] TreeScope scope, [In, MarshalAs(UnmanagedType.Interface)] IUIAutomationCondition condition);
 
     [return: MarshalAs(UnmanagedType.Struct)]
-    object GetCurrentPropertyValue([In] int propertyId);
+    dynamic GetCurrentPropertyValue([In] int propertyId);
 
     [return: MarshalAs(UnmanagedType.IUnknown)]
     object GetCurrentPattern([In] int patternId);

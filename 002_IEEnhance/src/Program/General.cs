@@ -42,7 +42,7 @@ namespace IEEnhance
 		}
 
 
-		public static Version GetWindowsVersion()
+		public static System.Version GetWindowsVersion()
 		{
 			OperatingSystem os = Environment.OSVersion;
 			return os.Version;
@@ -60,7 +60,7 @@ namespace IEEnhance
 
 		public static void PlayPopupSound( int i )
 		{
-			if ( Program.weapp[ Program.myINIFile ].get_INI( "NotificationBar", "PlaySound", -1 ) == -1 )
+			if ( Program.weapp[ Program.myINIFile ][ "NotificationBar", "PlaySound", -1 ] == -1 )
 				Program.weapp.PlaySound( String.Format( @"{0}\{1}", Program.ci.ScriptPath, "IEEnhance.wav" ) );
 		}
 
@@ -78,7 +78,7 @@ namespace IEEnhance
 				if ( notificationBar != null )
 				{
 					if ( notificationBar.Count == 1 )
-						temp = new IntPtr( notificationBar[ 1 ].Handle );
+						temp = new IntPtr( notificationBar.Item( 1 ).Handle );
 				}
 			}
 
@@ -104,10 +104,10 @@ namespace IEEnhance
 					{
 						List<IUIAutomationCondition> conditions = new List<IUIAutomationCondition>();
 
-						if ( Program.weapp[ Program.myINIFile ].get_INI( "NotificationBar", "SpeakText", -1 ) == -1 )
+						if ( Program.weapp[ Program.myINIFile ][ "NotificationBar", "SpeakText", -1 ] == -1 )
 							conditions.Add( Program.client.CreatePropertyCondition( UIA_PropertyIds.UIA_ControlTypePropertyId, UIA_ControlTypeIds.UIA_TextControlTypeId ) );
 
-						if ( Program.weapp[ Program.myINIFile ].get_INI( "NotificationBar", "SpeakButtons", -1 ) == -1 )
+						if ( Program.weapp[ Program.myINIFile ][ "NotificationBar", "SpeakButtons", -1 ] == -1 )
 						{
 							conditions.Add( Program.client.CreatePropertyCondition( UIA_PropertyIds.UIA_ControlTypePropertyId, UIA_ControlTypeIds.UIA_ButtonControlTypeId ) );
 							conditions.Add( Program.client.CreatePropertyCondition( UIA_PropertyIds.UIA_ControlTypePropertyId, UIA_ControlTypeIds.UIA_SplitButtonControlTypeId ) );

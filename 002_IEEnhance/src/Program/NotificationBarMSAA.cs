@@ -1,5 +1,6 @@
 using System;
 using WindowEyes;
+using BrowseModeEnhance;
 
 namespace IEEnhance
 {

@@ -1,6 +1,7 @@
 using System;
 using UIAutomationClient;
 using WindowEyes;
+using BrowseModeEnhance;
 
 namespace IEEnhance
 {
