@@ -27,6 +27,7 @@ namespace WindowEyes
             System.Windows.Forms.Application.Idle += Ready;
             SharedObjects.Running.Set("com.GWMicro.GWToolkit.StandardHelpDialog", new GWToolkit.StandardHelpDialog());
             SharedObjects.Running.Set("com.GWMicro.GWToolkit.CheckForUpdate", new GWToolkit.CheckForUpdate());
+            VirtualView.VirtualView.Start();
         }
 
         static void Ready(object sender, EventArgs e)
@@ -175,6 +176,9 @@ namespace WindowEyes
                         break;
                     case "call":
                         CallSharedObject(arg1, rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                        break;
+                    case "virtualview":
+                        VirtualView.VirtualView.Command(arg1, rest);
                         break;
                     case "show":
                         ShowDialog();

@@ -28,3 +28,23 @@ namespace UIAutomationClient
         public TypeIdentifierAttribute(string scope, string identifier) { }
     }
 }
+
+namespace WIA
+{
+    [AttributeUsage(AttributeTargets.All)]
+    class TypeIdentifierAttribute : WindowEyes.TypeIdentifierAttribute
+    {
+        public TypeIdentifierAttribute() { }
+        public TypeIdentifierAttribute(string scope, string identifier) { }
+    }
+}
+
+namespace Microsoft.Office.Interop.Word
+{
+    [AttributeUsage(AttributeTargets.All)]
+    class TypeIdentifierAttribute : WindowEyes.TypeIdentifierAttribute
+    {
+        public TypeIdentifierAttribute() { }
+        public TypeIdentifierAttribute(string scope, string identifier) { }
+    }
+}

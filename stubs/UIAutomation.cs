@@ -16,6 +16,7 @@ namespace UIAutomationClient
         public const int UIA_AccessKeyPropertyId = 30007;
         public const int UIA_ClassNamePropertyId = 30012;
         public const int UIA_IsControlElementPropertyId = 30016;
+        public const int UIA_IsContentElementPropertyId = 30017;
         public const int UIA_NativeWindowHandlePropertyId = 30020;
         public const int UIA_IsOffscreenPropertyId = 30022;
         public const int UIA_ItemStatusPropertyId = 30026;
@@ -49,6 +50,10 @@ namespace UIAutomationClient
         public IUIAutomationCondition CreatePropertyCondition(int propertyId, object value) => new Condition(e => Equals(e.GetCurrentPropertyValue(propertyId), value));
 
         public IUIAutomationCondition CreateOrConditionFromArray(IUIAutomationCondition[] conditions) => new Condition(e => conditions.Any(c => ((Condition)c).Matches(e)));
+
+        public IUIAutomationCondition CreateAndCondition(IUIAutomationCondition condition1, IUIAutomationCondition condition2) => new Condition(e => ((Condition)condition1).Matches(e) && ((Condition)condition2).Matches(e));
+
+        public IUIAutomationCondition ContentViewCondition => CreatePropertyCondition(UIA_PropertyIds.UIA_IsContentElementPropertyId, true);
 
         public IUIAutomationTreeWalker CreateTreeWalker(IUIAutomationCondition condition) => new TreeWalker((Condition)condition);
 
@@ -100,6 +105,7 @@ namespace UIAutomationClient
             this[UIA_PropertyIds.UIA_ControlTypePropertyId] = controlType;
             this[UIA_PropertyIds.UIA_NamePropertyId] = name;
             this[UIA_PropertyIds.UIA_IsControlElementPropertyId] = true;
+            this[UIA_PropertyIds.UIA_IsContentElementPropertyId] = true;
             this[UIA_PropertyIds.UIA_IsOffscreenPropertyId] = false;
         }
 
@@ -145,6 +151,7 @@ namespace UIAutomationClient
         public string CurrentName => (string)this[UIA_PropertyIds.UIA_NamePropertyId];
         public string CurrentClassName => GetCurrentPropertyValue(UIA_PropertyIds.UIA_ClassNamePropertyId);
         public IntPtr CurrentNativeWindowHandle => new IntPtr((int)(this[UIA_PropertyIds.UIA_NativeWindowHandlePropertyId] ?? 0));
+        public tagRECT CurrentBoundingRectangle => (tagRECT)(this[UIA_PropertyIds.UIA_BoundingRectanglePropertyId] ?? new tagRECT());
         public string CachedClassName => CurrentClassName;
         public IntPtr CachedNativeWindowHandle => CurrentNativeWindowHandle;
     }

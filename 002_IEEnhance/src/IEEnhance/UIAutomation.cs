@@ -36,6 +36,7 @@ namespace UIAutomationClient {
 
     string CurrentClassName { [return: MarshalAs(UnmanagedType.BStr)] get; }
     IntPtr CurrentNativeWindowHandle { get; }
+    tagRECT CurrentBoundingRectangle { get; }
 
     string CachedClassName { [return: MarshalAs(UnmanagedType.BStr)] get; }
     IntPtr CachedNativeWindowHandle { get; }

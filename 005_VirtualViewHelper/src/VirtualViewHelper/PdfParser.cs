@@ -17,9 +17,9 @@ namespace VirtualViewHelper {
         public static void GetSettings() {
             if (VirtualViewHelper.Program.iniFile != null)
             {
-                normalPDF = Convert.ToBoolean(Program.iniFile.get_Number("Options", "NormalPDF", normalPDF));
-                ignorePDFImages = Convert.ToBoolean(Program.iniFile.get_Number("Options", "IgnorePDFImages", ignorePDFImages));
-                pdfAsImages = Convert.ToBoolean(Program.iniFile.get_Number("Options", "PDFsAsImages", pdfAsImages));
+                normalPDF = Convert.ToBoolean(Program.iniFile["Options", "NormalPDF", normalPDF]);
+                ignorePDFImages = Convert.ToBoolean(Program.iniFile["Options", "IgnorePDFImages", ignorePDFImages]);
+                pdfAsImages = Convert.ToBoolean(Program.iniFile["Options", "PDFsAsImages", pdfAsImages]);
             }
         }
 

@@ -15,16 +15,4 @@ namespace UIAutomationClient {
 
         public int bottom;
     }
-
-    [ComImport, CompilerGenerated, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier, Guid("4042C624-389C-4AFC-A630-9DF854A541FC")]
-    public interface IUIAutomationTreeWalker {
-        [return: MarshalAs(UnmanagedType.Interface)]
-        IUIAutomationElement GetParentElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
-
-        [return: MarshalAs(UnmanagedType.Interface)]
-        IUIAutomationElement GetFirstChildElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
-
-        [return: MarshalAs(UnmanagedType.Interface)]
-        IUIAutomationElement GetNextSiblingElement([In, MarshalAs(UnmanagedType.Interface)] IUIAutomationElement element);
-    }
 }

@@ -28,10 +28,4 @@ namespace WindowEyes {
         [DispId(1009)] [return: MarshalAs(UnmanagedType.Interface)]
         ScreenRectangle ScreenRectangle([In] int Left, [In] int Top, [In] int Right, [In] int Bottom);
     }
-
-    [ComImport, CompilerGenerated, DefaultMember("Item"), Guid("ABF05245-9E29-49FF-B6EB-6E8578099578"), TypeIdentifier]
-    public interface Windows : IEnumerable {
-        [DispId(1001)] [return: MarshalAs(UnmanagedType.Interface)]
-        Window Find([In] int Handle);
-    }
 }
