@@ -6,6 +6,8 @@ need=()
 command -v mono >/dev/null || need+=(mono-complete)
 command -v xvfb-run >/dev/null || need+=(xvfb xauth)
 command -v gcc >/dev/null || need+=(gcc)
+[ -e /usr/include/X11/Xlib.h ] || need+=(libx11-dev)
+command -v tesseract >/dev/null || need+=(tesseract-ocr)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}"

@@ -14,6 +14,7 @@ namespace WindowEyes
     static class Host
     {
         static bool started;
+        static System.Windows.Forms.Control ui;
         static readonly Queue<Action> events = new Queue<Action>();
         static readonly List<Dialog> dialogs = new List<Dialog>();
         static readonly List<Menu> menus = new List<Menu>();
@@ -33,6 +34,9 @@ namespace WindowEyes
         static void Ready(object sender, EventArgs e)
         {
             System.Windows.Forms.Application.Idle -= Ready;
+            ui = new System.Windows.Forms.Control();
+            ui.CreateControl();
+            IntPtr handle = ui.Handle;
             new Thread(ReadCommands) { IsBackground = true }.Start();
         }
 
@@ -177,6 +181,16 @@ namespace WindowEyes
                     case "call":
                         CallSharedObject(arg1, rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                         break;
+                    case "element":
+                        AddElement(line.Substring(8).Trim());
+                        break;
+                    case "form":
+                        ShowForm(line.Substring(5).Trim());
+                        break;
+                    case "clipboard":
+                        var image = System.Drawing.Image.FromFile(Path.GetFullPath(arg1));
+                        Invoke(() => System.Windows.Forms.Clipboard.SetImage(image));
+                        break;
                     case "virtualview":
                         VirtualView.VirtualView.Command(arg1, rest);
                         break;
@@ -217,6 +231,53 @@ namespace WindowEyes
 
         [System.Runtime.InteropServices.DllImport("libwinapi.so")]
         static extern void NotifyWinEvent(uint eventType, IntPtr hwnd, int idObject, int idChild);
+
+        // a text element in the focused window: NAME [LEFT TOP RIGHT BOTTOM] [offscreen]
+        static void AddElement(string spec)
+        {
+            string[] words = spec.Split(' ');
+            int numbers = Enumerable.Reverse(words).TakeWhile(w => int.TryParse(w, out _) || w == "offscreen").Count();
+            var element = FocusedWindow.element.Add(new UIAutomationClient.UIElement(UIAutomationClient.UIA_ControlTypeIds.UIA_TextControlTypeId, string.Join(" ", words.Take(words.Length - numbers))));
+            int[] rect = words.Skip(words.Length - numbers).Where(w => w != "offscreen").Select(int.Parse).ToArray();
+            if (rect.Length == 4)
+                element[UIAutomationClient.UIA_PropertyIds.UIA_BoundingRectanglePropertyId] = new UIAutomationClient.tagRECT { left = rect[0], top = rect[1], right = rect[2], bottom = rect[3] };
+            element[UIAutomationClient.UIA_PropertyIds.UIA_IsOffscreenPropertyId] = words.Contains("offscreen");
+        }
+
+        static System.Windows.Forms.Form form;
+        internal static int FormHandle => ((IntPtr)Invoke(() => form.Handle)).ToInt32();
+
+        // a real window on the screen (under Xvfb) that shows the text in large letters, run by the program's
+        // message loop
+        static void ShowForm(string text)
+        {
+            Invoke(() =>
+            {
+                form?.Close();
+                form = new System.Windows.Forms.Form { Text = "Form", Width = 900, Height = 200, StartPosition = System.Windows.Forms.FormStartPosition.Manual, Left = 20, Top = 20, BackColor = System.Drawing.Color.White };
+                form.Controls.Add(new System.Windows.Forms.Label { Text = text, Dock = System.Windows.Forms.DockStyle.Fill, ForeColor = System.Drawing.Color.Black, Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 28) });
+                form.Show();
+                form.Refresh();
+                return null;
+            });
+            Print("form: " + text);
+        }
+
+        // runs the work on the thread of the program's message loop
+        static object Invoke(Func<object> work)
+        {
+            Interlocked.Increment(ref scheduler.invoking);
+            try
+            {
+                return ui.Invoke(work);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref scheduler.invoking);
+            }
+        }
+
+        static void Invoke(Action work) => Invoke(() => { work(); return null; });
 
         // what another script does with a shared object: reads a property, sets it (with a value), or calls a method
         // (with its arguments; numbers are passed as int), and prints what comes back
@@ -312,10 +373,12 @@ namespace WindowEyes
             }
         }
 
-        // runs each task on a thread of its own, and tells when every one has ended or is waiting
+        // runs each task on a thread of its own, and tells when every one has ended or is waiting (other than for the
+        // message loop's thread)
         class AppScheduler : TaskScheduler
         {
             readonly List<Thread> threads = new List<Thread>();
+            internal int invoking;
 
             protected override void QueueTask(Task task)
             {
@@ -334,7 +397,7 @@ namespace WindowEyes
 
             bool Busy
             {
-                get { lock (threads) return threads.Any(t => (t.ThreadState & ThreadState.WaitSleepJoin) == 0); }
+                get { lock (threads) return invoking > 0 || threads.Any(t => (t.ThreadState & ThreadState.WaitSleepJoin) == 0); }
             }
 
             public void WaitSettled()

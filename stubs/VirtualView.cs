@@ -52,7 +52,7 @@ namespace VirtualView
                 WindowEyes.SharedObjects.Running.Set("VirtualView", new VirtualView());
         }
 
-        // virtualview read FILE | window HANDLE | clipboard | windowtext HANDLE | camera | cancel
+        // virtualview read FILE | window [HANDLE] | clipboard | windowtext [HANDLE] | camera | cancel
         internal static void Command(string verb, string argument)
         {
             var vv = (VirtualView)WindowEyes.SharedObjects.Running.Get("VirtualView", 0);
@@ -64,7 +64,7 @@ namespace VirtualView
                     vv.Report(Call("Ocr", "PerformOcr", Path.GetFullPath(argument)));
                     break;
                 case "window":
-                    vv.Report(Call("Ocr", "PerformOcr", argument));
+                    vv.Report(Call("Ocr", "PerformOcr", argument.Length > 0 ? argument : WindowEyes.Host.FormHandle.ToString()));
                     break;
                 case "clipboard":
                     vv.Report(Call("Ocr", "PerformOcr", ""));
@@ -72,7 +72,7 @@ namespace VirtualView
                 case "windowtext":
                     object uia = WindowEyes.SharedObjects.Running.Get("VirtualViewHelper.UIA", 0);
                     var elements = (Scripting.Dictionary)uia.GetType().GetField("elements").GetValue(uia);
-                    vv.Report(Call("UIA", "GetWindowText", int.Parse(argument)));
+                    vv.Report(Call("UIA", "GetWindowText", argument.Length > 0 ? int.Parse(argument) : WindowEyes.Host.FocusedWindow.Handle));
                     foreach (object key in elements)
                     {
                         var e = (Element)elements[key];

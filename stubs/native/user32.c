@@ -1,8 +1,10 @@
 /* Stand-in for user32's window functions over the stand-in desktop, for Mono on Linux. The desktop's windows
    (handle, parent, class name) are added by the Window-Eyes stand-in with DesktopAddWindow; win-event hooks are
-   called by NotifyWinEvent, as Windows calls them when a window raises an event. */
+   called by NotifyWinEvent, as Windows calls them when a window raises an event. GetWindowRect is that of a real
+   X11 window (Mono's Control.Handle is its X11 id). */
 #include <stdint.h>
 #include <string.h>
+#include <X11/Xlib.h>
 
 typedef void (*WINEVENTPROC)(void *hook, uint32_t event, void *hwnd, int32_t idObject, int32_t idChild, uint32_t thread, uint32_t time);
 
@@ -81,4 +83,29 @@ void NotifyWinEvent(uint32_t event, void *hwnd, int32_t idObject, int32_t idChil
     for (int i = 0; i < MAX_HOOKS; i++)
         if (hooks[i].proc && event >= hooks[i].min && event <= hooks[i].max)
             hooks[i].proc((void *)(intptr_t)(i + 1), event, hwnd, idObject, idChild, 0, 0);
+}
+
+static int IgnoreXError(Display *display, XErrorEvent *error) { return 0; }
+
+/* the window's rectangle on the screen: left, top, right, bottom; 0 when it is no X11 window */
+int GetWindowRect(void *hwnd, int32_t *rect)
+{
+    Display *display = XOpenDisplay(NULL);
+    XWindowAttributes attributes;
+    Window child;
+    int x, y, ok = 0;
+    if (!display) return 0;
+    XErrorHandler old = XSetErrorHandler(IgnoreXError);
+    if (XGetWindowAttributes(display, (Window)hwnd, &attributes)
+        && XTranslateCoordinates(display, (Window)hwnd, attributes.root, 0, 0, &x, &y, &child)) {
+        rect[0] = x;
+        rect[1] = y;
+        rect[2] = x + attributes.width;
+        rect[3] = y + attributes.height;
+        ok = 1;
+    }
+    XSync(display, False);
+    XSetErrorHandler(old);
+    XCloseDisplay(display);
+    return ok;
 }

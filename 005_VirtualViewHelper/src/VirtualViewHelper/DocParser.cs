@@ -39,7 +39,6 @@ namespace VirtualViewHelper
                         using (var mem = new MemoryStream((byte[])o))
                         {
                             Image img = Image.FromStream(mem);
-                            img.Save("s:\\belvanor\\blah" + i + ".png", System.Drawing.Imaging.ImageFormat.Png);
                             sb.Append(ImageParser.Parse(new Bitmap(img)));
                         }
 

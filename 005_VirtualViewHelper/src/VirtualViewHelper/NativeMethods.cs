@@ -12,7 +12,7 @@ namespace VirtualViewHelper
         public static extern void OutputDebugString(string lpOutputString);
 
         [DllImport("query.dll", CharSet = CharSet.Unicode)]
-        public static extern FilterReturnCodes LoadIFilter(string pwcsPath, [MarshalAs(UnmanagedType.IUnknown)] object pUnkOuter, ref IFilter ppIUnk);
+        public static extern FilterReturnCodes LoadIFilter(string pwcsPath, [MarshalAs(UnmanagedType.IUnknown)] object pUnkOuter, [In, Out, MarshalAs(UnmanagedType.Interface)] ref IFilter ppIUnk);
 
         [DllImport("shlwapi.dll", CharSet = CharSet.Unicode, ExactSpelling = true)]
         public static extern IStream SHCreateMemStream(byte[] pInit, uint cbInit);
