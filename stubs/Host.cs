@@ -29,6 +29,7 @@ namespace WindowEyes
             SharedObjects.Running.Set("com.GWMicro.GWToolkit.StandardHelpDialog", new GWToolkit.StandardHelpDialog());
             SharedObjects.Running.Set("com.GWMicro.GWToolkit.CheckForUpdate", new GWToolkit.CheckForUpdate());
             VirtualView.VirtualView.Start();
+            SharedObjects.Running.Set("com.ElviLia.OutlookEnhance.Attachments", new OutlookEnhance.Attachments());
         }
 
         static void Ready(object sender, EventArgs e)

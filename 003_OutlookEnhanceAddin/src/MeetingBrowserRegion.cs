@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Diagnostics;
 
-using Office = Microsoft.Office.Core;
 using Microsoft.Office.Tools.Outlook;
 using Microsoft.Office.Interop.Outlook;
 
