@@ -13,7 +13,6 @@ namespace Microsoft.Office.Interop.Outlook
     public enum OlItemType
     {
         olMailItem = 0,
-        olAppointmentItem = 1,
         olContactItem = 2,
     }
 
@@ -169,9 +168,6 @@ namespace Microsoft.Office.Tools.Outlook
     public enum FormRegionType
     {
         Separate,
-        Adjoining,
-        Replacement,
-        ReplaceAll,
     }
 
     public class FormRegionManifest
@@ -185,7 +181,6 @@ namespace Microsoft.Office.Tools.Outlook
 
     public interface IFormRegionFactory
     {
-        FormRegionManifest Manifest { get; }
         FormRegionBase CreateFormRegion(Interop.Outlook.FormRegion formRegion);
     }
 

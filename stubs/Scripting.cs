@@ -19,8 +19,6 @@ namespace Scripting
 
         public void Add(object key, object item) => items.Add(key, item);
 
-        public bool Exists(object key) => items.ContainsKey(key);
-
         // like the Dictionary's For Each, the keys
         public IEnumerator GetEnumerator() => items.Keys.GetEnumerator();
     }

@@ -19,11 +19,6 @@ namespace OutlookEnhanceAddin
                 MeetingBrowserRegion.InitializeManifest(this._Manifest, Globals.Factory);
             }
 
-            public Microsoft.Office.Tools.Outlook.FormRegionManifest Manifest
-            {
-                get { return this._Manifest; }
-            }
-
             public Microsoft.Office.Tools.Outlook.FormRegionBase CreateFormRegion(Microsoft.Office.Interop.Outlook.FormRegion formRegion)
             {
                 return new MeetingBrowserRegion(formRegion);

@@ -103,11 +103,7 @@ namespace VirtualViewHelper
 
         public enum ChunkBreaktype : uint
         {
-            CHUNK_NO_BREAK = 0,
-            CHUNK_EOW = 1,
-            CHUNK_EOS = 2,
             CHUNK_EOP = 3,
-            CHUNK_EOC = 4,
         }
 
         [StructLayout(LayoutKind.Sequential)]
@@ -167,9 +163,6 @@ namespace VirtualViewHelper
         public enum PrinterAccess : uint
         {
             ServerAdmin = 0x01,
-            ServerEnum = 0x02,
-            PrinterAdmin = 0x04,
-            PrinterUse = 0x08,
         }
 
         [StructLayout(LayoutKind.Sequential)]
