@@ -7,7 +7,7 @@ public class BrowseModeEnhanceTests
     const string Page = @"<html><body style='font-family: Arial; color: #333333'>
 <h1>Heading one</h1>
 <p style='color: #0000FF; background-color: rgb(255, 255, 0); font-weight: bold'>Blue on yellow.</p>
-<p style='color: hsl(0, 120, 240); background-color: white'>Red in hsl.</p>
+<p style='color: hsl(0, 100%, 50%); background-color: white'>Red in hsl.</p>
 <a href='https://www.example.org/about?x=1'><img src='logo.png' alt='Example logo' width='120' height='40'></a>
 <img src='photo.jpg' alt='A photo' title='Our office'>
 <label for='email'>E-mail address</label><input id='email' type='text'>

@@ -155,7 +155,7 @@ namespace BrowseModeEnhance
 
                 if (matches.Count > 2)
                 {
-                    int intHLS = NativeMethods.ColorHLSToRGB(Convert.ToUInt32(matches[0].Value), Convert.ToUInt32(matches[1].Value), Convert.ToUInt32(matches[2].Value));
+                    int intHLS = NativeMethods.ColorHLSToRGB(Convert.ToUInt32(matches[0].Value) * 240 / 360, Convert.ToUInt32(matches[2].Value) * 240 / 100, Convert.ToUInt32(matches[1].Value) * 240 / 100);
                     color = System.Drawing.ColorTranslator.FromWin32(intHLS);
                 }
             }
