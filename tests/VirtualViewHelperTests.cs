@@ -17,7 +17,7 @@ public class VirtualViewHelperTests
         System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "report.pdf"), pdf.Build());
         Programs.Write(folder, "broken.pdf", "%PDF-1.4 this is not a PDF");
         string output = Programs.Run(folder, "VirtualViewHelper.exe", commands, out int exitCode, env);
-        Assert.Equal(env == null ? 0 : 1, exitCode);
+        Assert.Equal(env != null && env.ContainsKey("VIRTUALVIEW_RUNNING") ? 1 : 0, exitCode);
         return output;
     }
 
@@ -36,6 +36,13 @@ public class VirtualViewHelperTests
         string output = Run("virtualview read report.pdf\nvirtualview read broken.pdf\n", "[Options]\nPDFsAsImages=1\n");
         Assert.Contains("> virtualview read report.pdf\ntext: \n", output);
         Assert.Contains("> virtualview read broken.pdf\ncall failed:", output);
+    }
+
+    [Fact]
+    public void WhenItsLogCannotBeWrittenTheHelperStillReads()
+    {
+        string output = Run("virtualview read report.pdf\n", env: new Dictionary<string, string> { { "temp", "/nonexistent/folder" } });
+        Assert.Contains("text: First page of the report.Closing words on page two.\n", output);
     }
 
     [Fact]

@@ -33,6 +33,7 @@ namespace VirtualViewHelper {
                     // preparing byte array to store image data
                     byte[] imageBytes = image.GetImageAsBytes();
                     stream1.Write(imageBytes, 0, imageBytes.Length);
+                    stream1.Position = 0;
                     // loading Image from MemoryStream
                     Bitmap img = (Bitmap)System.Drawing.Image.FromStream(stream1);
                     count++;

@@ -107,6 +107,7 @@ namespace VirtualViewHelper
                 catch (Exception e)
                 {
                     MyDebug.Exception(e);
+                    ret = NativeMethods.FilterReturnCodes.E_FAIL;
                 }
 
                 if (ret == NativeMethods.FilterReturnCodes.S_OK)
@@ -136,6 +137,7 @@ namespace VirtualViewHelper
                 else
                 {
                     Program.vv_so.Error = Program.errorCodes["parseError"];
+                    return sb.ToString();
                 }
             }
         }

@@ -12,7 +12,7 @@ namespace VirtualViewHelper
         private static double sizer = 1.0;
         private static bool save = false;
         private static bool massage = false;
-        private static int bestOrientation = 0;
+        internal static int bestOrientation = 0;
 
         public static string Parse(Bitmap source)
         {
@@ -45,6 +45,7 @@ namespace VirtualViewHelper
                         MyDebug.Write("\tRotating Image " + i + " degrees");
                         Bitmap bmp = (Bitmap)Image.FromStream(imgStream);
                         bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                        imgStream.SetLength(0);
                         bmp.Save(imgStream, ImageFormat.Tiff);
                         imgStream.Position = 0;
 
@@ -76,6 +77,7 @@ namespace VirtualViewHelper
                             break;
                     }
 
+                    imgStream.SetLength(0);
                     bmp.Save(imgStream, ImageFormat.Tiff);
                     imgStream.Position = 0;
 

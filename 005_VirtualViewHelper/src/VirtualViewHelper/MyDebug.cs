@@ -11,6 +11,7 @@ namespace VirtualViewHelper
 
         private static readonly object lockObj = new object();
         private static TextWriter tw = null;
+        private static bool writingException = false;
 
         public static void Write(string str)
         {
@@ -89,7 +90,13 @@ namespace VirtualViewHelper
                 e = e.InnerException;
             } while (e != null);
 
-            Write(ret);
+            // when the log itself fails, Write reports that here: write it once, not again
+            if (!writingException)
+            {
+                writingException = true;
+                Write(ret);
+                writingException = false;
+            }
             return ret;
         }
 

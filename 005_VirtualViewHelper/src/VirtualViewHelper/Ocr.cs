@@ -8,6 +8,8 @@ namespace VirtualViewHelper {
 		public String PerformOcr(dynamic source) {
 			MyDebug.Write(">>>PerformOcr: " + source);
 			String result = String.Empty;
+			// the pages of one source share their best orientation; another source finds its own
+			ImageParser.bestOrientation = 0;
 
 			MyDebug.Write("\tfile exists? " + File.Exists(Convert.ToString(source)));
 			if (File.Exists(Convert.ToString(source))) {

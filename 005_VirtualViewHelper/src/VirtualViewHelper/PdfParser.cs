@@ -87,10 +87,10 @@ namespace VirtualViewHelper {
                         PdfDictionary dict = (PdfDictionary)obj;
                         if (dict.Contains(PdfName.SUBTYPE) && dict.Get(PdfName.SUBTYPE).ToString() == "/Image") {
 
-                            string type = dict.Get(PdfName.FILTER).ToString();
+                            string type = dict.Get(PdfName.FILTER)?.ToString();
                             string width = dict.Get(PdfName.WIDTH).ToString();
                             string height = dict.Get(PdfName.HEIGHT).ToString();
-                            string unit = dict.Get(PdfName.BITSPERCOMPONENT).ToString();
+                            string unit = dict.Get(PdfName.BITSPERCOMPONENT)?.ToString();
                                     
                             // Read in bytes.
                             byte[] bytes = null;
@@ -102,7 +102,17 @@ namespace VirtualViewHelper {
                                     Bitmap bmp = new Bitmap(int.Parse(width), int.Parse(height),System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
                                     BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, int.Parse(width), int.Parse(height)), ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                                    System.Runtime.InteropServices.Marshal.Copy(bytes, 0, bmpData.Scan0, bytes.Length);
+                                    // the PDF's rows of gray, RGB or CMYK samples become the bitmap's rows of BGR, each Stride bytes long
+                                    int components = bytes.Length / (bmp.Width * bmp.Height);
+                                    byte[] row = new byte[bmpData.Stride];
+                                    for (int y = 0; y < bmp.Height; y++) {
+                                        for (int x = 0; x < bmp.Width; x++) {
+                                            int p = (y * bmp.Width + x) * components;
+                                            for (int c = 0; c < 3; c++)
+                                                row[x * 3 + 2 - c] = components == 4 ? (byte)((255 - bytes[p + c]) * (255 - bytes[p + 3]) / 255) : bytes[p + (components < 3 ? 0 : c)];
+                                        }
+                                        System.Runtime.InteropServices.Marshal.Copy(row, 0, bmpData.Scan0 + y * bmpData.Stride, row.Length);
+                                    }
                                     bmp.UnlockBits(bmpData);
                                     str.Append(ImageParser.Parse(bmp));
 
