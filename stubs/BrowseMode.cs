@@ -240,6 +240,9 @@ namespace IAccessible2Lib
             return (ushort)(node.NodeType == HtmlNodeType.Text ? 3 : node.NodeType == HtmlNodeType.Comment ? 8 : 1);
         }
 
+        // the interface's slots between nodeInfo and childAt, which the declaration leaves out
+        void ISimpleDOM.ISimpleDOMNode._VtblGap1_10() { }
+
         public ISimpleDOM.ISimpleDOMNode get_childAt(uint childIndex) => new AccessibleNode(node.ChildNodes[(int)childIndex]);
 
         public string innerHTML => node.InnerHtml;

@@ -75,7 +75,7 @@ quit
         Assert.Contains("Foreground: red, rgb(255,0,0)\n    Background: white, rgb(255,255,255)", output);
         Assert.Contains("Tag: A", output);
         Assert.Contains("Link: https://www.example.org/about?x=1\n    Image: logo.png\n    Source: <a href=", output);
-        Assert.Contains("Foreground: dark slate gray, rgb(51,51,51), #333333, hsl(0,0,48)", output);
+        Assert.Contains("Foreground: dark slate gray, rgb(51,51,51), #333333, hsl(0,0%,20%)", output);
         Assert.Contains("Tag: IMG\n    File name: photo.jpg\n    Alternate text: A photo\n    Title: Our office", output);
         Assert.Contains("Type: text\n    Label: E-mail address", output);
         Assert.Contains("1. background-color | transparent", output);
@@ -96,7 +96,7 @@ show
 quit
 ");
         Assert.Contains("Tag: P\n    Text: Blue on yellow.", output);
-        Assert.Contains("Foreground: blue, rgb(0,0,255), #0000FF, hsl(160,240,120)", output);
+        Assert.Contains("Foreground: blue, rgb(0,0,255), #0000FF, hsl(240,100%,50%)", output);
         Assert.Contains("Source: <P style=\"color: #0000FF; background-color: rgb(255, 255, 0); font-weight: bold\">Blue on yellow.</P>", output);
         Assert.Contains("Link: https://www.example.org/about?x=1\n    Image: logo.png\n    Source: <A href=\"https://www.example.org/about?x=1\">", output);
     }

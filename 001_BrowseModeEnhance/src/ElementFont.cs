@@ -184,7 +184,7 @@ namespace BrowseModeEnhance
                     uint S = 0;
                     NativeMethods.ColorRGBToHLS(TempHSLColor, ref H, ref L, ref S);
 
-                    retval = String.Format("hsl({0},{1},{2})", H, S, L);
+                    retval = String.Format("hsl({0},{1}%,{2}%)", H * 360 / 240, S * 100 / 240, L * 100 / 240);
                     break;
                 case Enums.ColorType.name:
                     {

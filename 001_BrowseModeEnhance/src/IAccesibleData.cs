@@ -10,6 +10,8 @@ namespace ISimpleDOM {
 	public interface ISimpleDOMNode {
 		ushort get_nodeInfo([MarshalAs(UnmanagedType.BStr)] out string nodeName, out short nameSpaceID, [MarshalAs(UnmanagedType.BStr)] out string nodeValue, out uint numChildren, out uint uniqueID);
 
+		void _VtblGap1_10();
+
 		[return: MarshalAs(UnmanagedType.Interface)]
 		ISimpleDOMNode get_childAt([In]uint childIndex);
 

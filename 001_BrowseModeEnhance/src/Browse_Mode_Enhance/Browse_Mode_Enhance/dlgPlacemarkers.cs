@@ -329,7 +329,7 @@ namespace BrowseModeEnhance
                     Placemarker pm = Program.placemarkers.entries.Find(item => item.ID == id);
                     Program.placemarkers.Update(pm, tmpPlacemarker);
                 }
-                tmpPlacemarker = null;
+                tmpPlacemarker = new Placemarker { ID = Program.placemarkers.GetNextID(), HotkeyID = Program.placemarkers.GetNextHotkeyID() };
                 Program.placemarkers.Serialize();
                 LoadPlacemarkers(false);
                 ((dynamic)myDialog)["txtName"].Text = string.Empty;

@@ -106,7 +106,7 @@ namespace BrowseModeEnhance
                                     {
                                         try
                                         {
-                                            Marshal.GetComInterfaceForObject(myDoc, typeof(ISimpleDOMDocument));
+                                            retVal = (ISimpleDOMDocument)myDoc;
                                         }
                                         catch (Exception ex) { MyDebug.Exception(ex); }
                                     }
