@@ -72,12 +72,16 @@ public class OutlookEnhanceTests
             var output = new StringWriter();
             Console.SetOut(output);
             Control region = ShowMeeting();
-            var from = (TextBox)region.Controls["editFrom"];
-            ((ContainerControl)region).ActiveControl = from;
             // a click on an item: Mono's PerformClick does not raise the menu's ItemClicked, a mouse click does
             var itemClicked = typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            foreach (ToolStripItem item in from.ContextMenuStrip.Items)
-                itemClicked.Invoke(from.ContextMenuStrip, new object[] { new ToolStripItemClickedEventArgs(item) });
+            foreach (string field in new[] { "editRequired", "editFrom" })
+            {
+                var edit = (TextBox)region.Controls[field];
+                ((ContainerControl)region).ActiveControl = edit;
+                foreach (ToolStripItem item in edit.ContextMenuStrip.Items)
+                    itemClicked.Invoke(edit.ContextMenuStrip, new object[] { new ToolStripItemClickedEventArgs(item) });
+            }
+            Assert.Contains("mail window opened: to Bob Example\ncontact window opened: Bob Example <Bob Example>\n", output.ToString().Replace("\r", ""));
             Assert.Contains("mail window opened: to alice@example.org", output.ToString());
             Assert.Contains("contact window opened: Alice Example <alice@example.org>", output.ToString());
             Assert.Equal("Alice Example", Clipboard.GetText());
@@ -86,6 +90,20 @@ public class OutlookEnhanceTests
         {
             Console.SetOut(console);
         }
+    }
+
+    [Fact]
+    public void EachMeetingWindowSizesItsOwnBody()
+    {
+        Control first = ShowMeeting(), second = ShowMeeting();
+        var body = first.Controls["webBrowser1"];
+        int secondWidth = second.Controls["webBrowser1"].Width;
+        // the first body has loaded (Mono's WebBrowser raises no DocumentCompleted) and its window is resized
+        var completed = typeof(WebBrowser).GetMethod("OnDocumentCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        completed.Invoke(body, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri("about:blank")) });
+        first.FindForm().Width -= 100;
+        Assert.Equal(outlook.ActiveInspector().Width - 20, body.Width);
+        Assert.Equal(secondWidth, second.Controls["webBrowser1"].Width);
     }
 
     [Fact]

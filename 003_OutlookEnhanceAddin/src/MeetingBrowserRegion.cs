@@ -191,14 +191,14 @@ namespace OutlookEnhanceAddin
                 if (tsi.Text == ThisAddIn.myStrings("ADDIN_MENU_SEND_MAIL"))
                 {
                     MailItem mail = ThisAddIn.olApp.CreateItem(OlItemType.olMailItem);
-                    mail.To = ThisAddIn.mi.FromEmail;
+                    mail.To = CurrentActiveControl == editFrom ? ThisAddIn.mi.FromEmail : strControlWithCurrentFocus;
                     mail.Display(System.Reflection.Missing.Value);
                 }
                 else if (tsi.Text == ThisAddIn.myStrings("ADDIN_MENU_ADD_CONTACT"))
                 {
                     ContactItem Contact = ThisAddIn.olApp.CreateItem(OlItemType.olContactItem);
-                    Contact.Email1Address = ThisAddIn.mi.FromEmail;
-                    Contact.FullName = ThisAddIn.mi.Name;
+                    Contact.Email1Address = CurrentActiveControl == editFrom ? ThisAddIn.mi.FromEmail : strControlWithCurrentFocus;
+                    Contact.FullName = CurrentActiveControl == editFrom ? ThisAddIn.mi.Name : strControlWithCurrentFocus;
                     Contact.Display(System.Reflection.Missing.Value);
                 }
                 else if (tsi.Text == ThisAddIn.myStrings("ADDIN_MENU_COPY"))
@@ -211,28 +211,28 @@ namespace OutlookEnhanceAddin
 
         private void Form_Resize(object Sender, System.EventArgs e)
         {
-            ThisAddIn.wb.Width = (int)ThisAddIn.olApp.ActiveInspector().Width - 20;
+            webBrowser1.Width = (int)ThisAddIn.olApp.ActiveInspector().Width - 20;
 
             if (btnAttachments.Visible)
-                ThisAddIn.wb.Height = ThisAddIn.olApp.ActiveInspector().Height - ThisAddIn.mi.btnAttachments.Bottom - 150;
+                webBrowser1.Height = ThisAddIn.olApp.ActiveInspector().Height - btnAttachments.Bottom - 150;
             else
-                if (ThisAddIn.mi.editEndTime == null)
-                    ThisAddIn.wb.Height = (int)(ThisAddIn.olApp.ActiveInspector().Height - ThisAddIn.mi.editSubject.Bottom - 150);
+                if (editEndTime == null)
+                    webBrowser1.Height = (int)(ThisAddIn.olApp.ActiveInspector().Height - editSubject.Bottom - 150);
                 else
-                    ThisAddIn.wb.Height = (int)(ThisAddIn.olApp.ActiveInspector().Height - ThisAddIn.mi.editEndTime.Bottom - 150);
+                    webBrowser1.Height = (int)(ThisAddIn.olApp.ActiveInspector().Height - editEndTime.Bottom - 150);
 
-            AdjustTextBoxWidth(ThisAddIn.mi.editFrom);
+            AdjustTextBoxWidth(editFrom);
             AdjustTextBoxWidth(ThisAddIn.mi.editTo);
             AdjustTextBoxWidth(ThisAddIn.mi.editCC);
             AdjustTextBoxWidth(ThisAddIn.mi.editBCC);
-            AdjustTextBoxWidth(ThisAddIn.mi.editSent);
-            AdjustTextBoxWidth(ThisAddIn.mi.editSubject);
-            AdjustTextBoxWidth(ThisAddIn.mi.editRequired);
-            AdjustTextBoxWidth(ThisAddIn.mi.editOptional);
-            AdjustTextBoxWidth(ThisAddIn.mi.editLocation);
+            AdjustTextBoxWidth(editSent);
+            AdjustTextBoxWidth(editSubject);
+            AdjustTextBoxWidth(editRequired);
+            AdjustTextBoxWidth(editOptional);
+            AdjustTextBoxWidth(editLocation);
 
-            AdjustTextBoxWidth(ThisAddIn.mi.editStartTime);
-            AdjustTextBoxWidth(ThisAddIn.mi.editEndTime);
+            AdjustTextBoxWidth(editStartTime);
+            AdjustTextBoxWidth(editEndTime);
 
 
 
@@ -246,7 +246,7 @@ namespace OutlookEnhanceAddin
         private void AdjustTextBoxWidth(System.Windows.Forms.TextBox t)
         {
             if (t != null)
-                t.Width = ThisAddIn.olApp.ActiveInspector().Width - ThisAddIn.mi.lblSubject.Width;
+                t.Width = ThisAddIn.olApp.ActiveInspector().Width - lblSubject.Width;
 
         }
 
