@@ -17,7 +17,7 @@ public class BrowseModeEnhanceTests
 
     static string Run(string commands, out int exitCode, out string folder, IDictionary<string, string> env = null)
     {
-        folder = Programs.NewFolder("001_BrowseModeEnhance");
+        folder = Programs.NewFolder("BrowseModeEnhance");
         string page = Programs.Write(folder, "page.html", Page);
         return Programs.Run(folder, "BrowseModeEnhance.exe", commands.Replace("PAGE", page), out exitCode, env);
     }

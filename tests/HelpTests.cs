@@ -5,7 +5,7 @@ public class HelpTests
     [Fact]
     public void HelpFromTheMenuAndScriptHelpUntilTheToolkitUnloads()
     {
-        string folder = Programs.NewFolder("001_BrowseModeEnhance");
+        string folder = Programs.NewFolder("BrowseModeEnhance");
         string output = Programs.Run(folder, "BrowseModeEnhance.exe", "menu menu_help\ntoolkit unload\nhelp\ntoolkit load\nhelp\nquit\n", out int exitCode);
         string help = @"help dialog: BrowseModeEnhance 1.0
 Element Properties - shows the properties of the current browse mode element
@@ -23,7 +23,7 @@ Element Properties - shows the properties of the current browse mode element
     [Fact]
     public void NoUpdateCheckWhenTheIniSaysSo()
     {
-        string folder = Programs.NewFolder("001_BrowseModeEnhance");
+        string folder = Programs.NewFolder("BrowseModeEnhance");
         Programs.Write(folder, "BrowseModeEnhance.ini", "[Automatic_Updates]\nOnScriptStart=0\n");
         string output = Programs.Run(folder, "BrowseModeEnhance.exe", "quit\n", out int exitCode);
         Assert.DoesNotContain("update check:", output);

@@ -8,7 +8,7 @@ public class IEEnhanceTests
 
     static string Run(string commands, string ini = null)
     {
-        string folder = Programs.NewFolder("002_IEEnhance");
+        string folder = Programs.NewFolder("IEEnhance");
         if (ini != null) Programs.Write(folder, "IEEnhance.ini", ini);
         string output = Programs.Run(folder, "IEEnhance.exe", commands, out int exitCode);
         Assert.Equal(0, exitCode);
@@ -42,7 +42,7 @@ public class IEEnhanceTests
     [Fact]
     public void WithoutWindowEyesItExits()
     {
-        string folder = Programs.NewFolder("002_IEEnhance");
+        string folder = Programs.NewFolder("IEEnhance");
         Programs.Run(folder, "IEEnhance.exe", "", out int exitCode, new System.Collections.Generic.Dictionary<string, string> { { "WINDOWEYES_RUNNING", "0" } });
         Assert.Equal(1, exitCode);
     }
@@ -58,7 +58,7 @@ public class IEEnhanceTests
         {
             IEEnhance.Program.weapp = new WindowEyes.Application();
             IEEnhance.Program.ci = IEEnhance.Program.weapp.ClientInformation;
-            IEEnhance.Program.ci.ScriptPath = Programs.NewFolder("002_IEEnhance");
+            IEEnhance.Program.ci.ScriptPath = Programs.NewFolder("IEEnhance");
             IEEnhance.Program.myINIFile = Path.Combine(IEEnhance.Program.ci.ScriptPath, "IEEnhance.ini");
             IEEnhance.Program.strings = new IEEnhance.LanguageStrings(Path.Combine(IEEnhance.Program.ci.ScriptPath, "IEEnhance.xml"));
             IEEnhance.Program.client = new UIAutomationClient.CUIAutomation();

@@ -21,7 +21,7 @@ public class OcrTests
 
     static string Run(string commands, out string folder, string ini = null)
     {
-        folder = Programs.NewFolder("005_VirtualViewHelper");
+        folder = Programs.NewFolder("VirtualViewHelper");
         if (ini != null) Programs.Write(folder, "VirtualView.ini", ini);
         string output = Programs.Run(folder, "VirtualViewHelper.exe", commands, out int exitCode);
         Assert.Equal(0, exitCode);
@@ -75,7 +75,7 @@ public class OcrTests
     [Fact]
     public void ImageFilesTextFilesAndWordDocumentsGiveTheirWords()
     {
-        string folder = Programs.NewFolder("005_VirtualViewHelper");
+        string folder = Programs.NewFolder("VirtualViewHelper");
         Text("Quarterly sales report", 800, 150).Save(Path.Combine(folder, "sales.png"), ImageFormat.Png);
         Text("Invoice number seven", 800, 150).Save(Path.Combine(folder, "invoice.tiff"), ImageFormat.Tiff);
         Bitmap sideways = Text("Quarterly sales report", 800, 150);
@@ -103,7 +103,7 @@ public class OcrTests
         // rows of 801 pixels are no multiple of four bytes long
         foreach (var (setting, gray) in new[] { ("PDFsAsImages=1", false), ("PDFsAsImages=1", true), ("PDFsAsImages=0", false), ("IgnorePDFImages=1", false) })
         {
-            string folder = Programs.NewFolder("005_VirtualViewHelper");
+            string folder = Programs.NewFolder("VirtualViewHelper");
             File.WriteAllBytes(Path.Combine(folder, "scan.pdf"), ImagePdf(Text("Scanned contract page", 801, 120), gray));
             Programs.Write(folder, "VirtualView.ini", "[Options]\n" + setting + "\n");
             string output = Programs.Run(folder, "VirtualViewHelper.exe", "virtualview read scan.pdf\n", out int exitCode);
@@ -115,7 +115,7 @@ public class OcrTests
     [Fact]
     public void TheMassageSettingsChangeTheImageBeforeOcr()
     {
-        string folder = Programs.NewFolder("005_VirtualViewHelper");
+        string folder = Programs.NewFolder("VirtualViewHelper");
         Text("Quarterly sales report", 800, 150).Save(Path.Combine(folder, "sales.png"), ImageFormat.Png);
         Programs.Write(folder, "VirtualView.ini", "[Options]\nMassage=1\nContrast=1\nSizer=2\nGrayscale=1\n");
         string output = Programs.Run(folder, "VirtualViewHelper.exe", "virtualview read sales.png\n", out int exitCode);

@@ -116,7 +116,7 @@ public class OutlookEnhanceTests
             OutlookEnhanceAddin.ThisAddIn.weapp = null;
             Assert.Equal(html, OutlookEnhanceAddin.General.Sanitize(html));
             OutlookEnhanceAddin.ThisAddIn.weapp = new WindowEyes.Application();
-            string profile = Programs.NewFolder("003_OutlookEnhanceAddin");
+            string profile = Programs.NewFolder("OutlookEnhanceAddin");
             WindowEyes.Profile.activePath = profile;
             Assert.Equal(html, OutlookEnhanceAddin.General.Sanitize(html));
             Programs.Write(profile, "OutlookEnhance.ini", "[AddinConfig]\nShowImages=0\n");

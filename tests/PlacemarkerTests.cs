@@ -21,7 +21,7 @@ public class PlacemarkerTests
     [Fact]
     public void DialogAddsUpdatesDeletesAndJumps()
     {
-        string folder = Programs.NewFolder("001_BrowseModeEnhance");
+        string folder = Programs.NewFolder("BrowseModeEnhance");
         string output = Run(folder, @"page ie PAGE https://www.example.org/index.html
 goto (//h2)[1]
 hotkey hkPlacemarkerDialog
@@ -88,7 +88,7 @@ quit
     [Fact]
     public void HotkeyJumpAndNextPriorWithWrap()
     {
-        string folder = Programs.NewFolder("001_BrowseModeEnhance");
+        string folder = Programs.NewFolder("BrowseModeEnhance");
         Programs.Write(folder, "Placemarkers.xml", Saved);
         string output = Run(folder, @"page ie PAGE https://www.example.org/index.html?q=1
 hotkey hkPlacemarkerHotkey 1

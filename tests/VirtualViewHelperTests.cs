@@ -8,7 +8,7 @@ public class VirtualViewHelperTests
 {
     static string Run(string commands, string ini = null, Dictionary<string, string> env = null)
     {
-        string folder = Programs.NewFolder("005_VirtualViewHelper");
+        string folder = Programs.NewFolder("VirtualViewHelper");
         if (ini != null) Programs.Write(folder, "VirtualView.ini", ini);
         var pdf = new PdfDocumentBuilder();
         var font = pdf.AddStandard14Font(Standard14Font.Helvetica);
