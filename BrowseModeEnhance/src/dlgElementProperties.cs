@@ -37,7 +37,7 @@ namespace BrowseModeEnhance
             switch (dId)
             {
                 case "btnClose":
-                    if (dEvent == DialogEvent.eventClicked)
+                    if (dEvent == DialogEvent.buttonClicked)
                     {
                         Task.Factory.StartNew(() => { btnCloseClicked(dControl); });
                         e = true;
@@ -45,7 +45,7 @@ namespace BrowseModeEnhance
                     return e;
 
                 case "chkAdvanced":
-                    if (dEvent == DialogEvent.eventClicked)
+                    if (dEvent == DialogEvent.checkboxClicked)
                     {
                         Task.Factory.StartNew(() => { chkShowAdvancedClicked(dControl); });
                         e = true;

@@ -41,7 +41,7 @@ namespace BrowseModeEnhance
             bool handled = false;
             if (dId == "btnClose")
             {
-                if (dEvent == DialogEvent.dialogActivate)
+                if (dEvent == DialogEvent.buttonClicked)
                 {
                     Task.Factory.StartNew(() => { btnCloseClicked(dControl); });
                     handled = true;

@@ -57,11 +57,11 @@ namespace BrowseModeEnhance
                 case "cbID":
                     switch (dEvent)
                     {
-                        case DialogEvent.staticDoubleClicked:
+                        case DialogEvent.comboboxSelectionChange:
                             System.Threading.Tasks.Task.Factory.StartNew(() => cbIDSelectionChange(dControl));
                             Handled = true;
                             break;
-                        case DialogEvent.buttonDisable:
+                        case DialogEvent.comboboxBlur:
                             System.Threading.Tasks.Task.Factory.StartNew(() => cbIDBlur(dControl));
                             Handled = true;
                             break;
@@ -70,7 +70,7 @@ namespace BrowseModeEnhance
                 case "btnAdd":
                     switch (dEvent)
                     {
-                        case DialogEvent.pressed:
+                        case DialogEvent.buttonClicked:
                             System.Threading.Tasks.Task.Factory.StartNew(() => btnAddClicked(dControl));
                             Handled = true;
                             break;
@@ -79,7 +79,7 @@ namespace BrowseModeEnhance
                 case "btnJumpTo":
                     switch (dEvent)
                     {
-                        case DialogEvent.pressed:
+                        case DialogEvent.buttonClicked:
                             System.Threading.Tasks.Task.Factory.StartNew(() => btnJumpToClicked(dControl));
                             Handled = true;
                             break;
@@ -88,7 +88,7 @@ namespace BrowseModeEnhance
                 case "btnDelete":
                     switch (dEvent)
                     {
-                        case DialogEvent.pressed:
+                        case DialogEvent.buttonClicked:
                             System.Threading.Tasks.Task.Factory.StartNew(() => btnDeleteClicked(dControl));
                             Handled = true;
                             break;
@@ -97,7 +97,7 @@ namespace BrowseModeEnhance
                 case "btnClose":
                     switch (dEvent)
                     {
-                        case DialogEvent.pressed:
+                        case DialogEvent.buttonClicked:
                             System.Threading.Tasks.Task.Factory.StartNew(() => btnCloseClicked(dControl));
                             Handled = true;
                             break;
@@ -106,7 +106,7 @@ namespace BrowseModeEnhance
                 case "chkShowAll":
                     switch (dEvent)
                     {
-                        case DialogEvent.pressed:
+                        case DialogEvent.checkboxClicked:
                             System.Threading.Tasks.Task.Factory.StartNew(() => chkShowAllClicked(dControl));
                             Handled = true;
                             break;

@@ -87,7 +87,6 @@ namespace WindowEyes {
 		dialogCreated = 272,
 		dialogClosing = 16,
 		buttonClicked = 0,
-		pressed = 0, eventClicked = 0, dialogActivate = 0,
 		buttonDisable = 4,
 		buttonDoubleClicked = 5,
 		buttonFocus = 6,
