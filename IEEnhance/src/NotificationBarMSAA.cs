@@ -13,7 +13,7 @@ namespace IEEnhance
 		public NotificationBarMSAA()
 		{
 			winEventDelegate = new WinEventDelegate( WinEventProc );
-			winEventHook = NativeMethods.SetWinEventHook( 2, 2, IntPtr.Zero, winEventDelegate, 0, 0, 0 );
+			winEventHook = NativeMethods.SetWinEventHook( NativeMethods.EVENT_SYSTEM_ALERT, NativeMethods.EVENT_SYSTEM_ALERT, IntPtr.Zero, winEventDelegate, 0, 0, NativeMethods.WINEVENT_OUTOFCONTEXT );
 
 			InitTimer();
 		}
@@ -42,7 +42,7 @@ namespace IEEnhance
 
 		private void WinEventProc( IntPtr hWinEventHook, uint eventType, IntPtr hwnd, int idObject, int idChild, uint eventThread, uint eventTime )
 		{
-			if ( eventType == 2 )
+			if ( eventType == NativeMethods.EVENT_SYSTEM_ALERT )
 			{
 				try
 				{

@@ -17,10 +17,10 @@ namespace IEEnhance
 
 			if ( element != null )
 			{
-				Program.client.AddAutomationEventHandler( Convert.ToInt32( UIA_EventIds.UIA_SystemAlertEventId ), element, TreeScope.TreeScope_Subtree, null, this );
+				Program.client.AddAutomationEventHandler( UIA_EventIds.UIA_SystemAlertEventId, element, TreeScope.TreeScope_Subtree, null, this );
 			
 				//  Invoke event handler the first time, so if the Notification Bar is already visible, we will get status messages
-				HandleAutomationEvent( element, Convert.ToInt32( UIA_EventIds.UIA_SystemAlertEventId ) );
+				HandleAutomationEvent( element, UIA_EventIds.UIA_SystemAlertEventId );
 
 				InitTimer();
 			}
@@ -29,7 +29,7 @@ namespace IEEnhance
 		~NotificationBarUIA()
 		{
 			if ( Program.client != null && element != null )
-				Program.client.RemoveAutomationEventHandler( Convert.ToInt32( UIA_EventIds.UIA_SystemAlertEventId ), element, this );
+				Program.client.RemoveAutomationEventHandler( UIA_EventIds.UIA_SystemAlertEventId, element, this );
 		}
 
 
@@ -47,7 +47,7 @@ namespace IEEnhance
 		{
 			try
 			{
-				if ( eventId == Convert.ToInt32( UIA_EventIds.UIA_SystemAlertEventId ) )
+				if ( eventId == UIA_EventIds.UIA_SystemAlertEventId )
 				{
 					if ( element.CurrentClassName == "Frame Notification Bar" )
 					{

@@ -21,8 +21,8 @@ namespace VirtualViewHelper
 
 		void InitGetWindowText()
 		{
-			UIAutomationClient.IUIAutomationCondition ccondition = client.CreatePropertyCondition(30016, true);                //UIA_IsControlElementPropertyId
-			UIAutomationClient.IUIAutomationCondition ccondition2 = client.CreatePropertyCondition(30022, false);            //UIA_IsOffscreenPropertyId 
+			UIAutomationClient.IUIAutomationCondition ccondition = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsControlElementPropertyId, true);
+			UIAutomationClient.IUIAutomationCondition ccondition2 = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsOffscreenPropertyId, false);
 			UIAutomationClient.IUIAutomationCondition ccondition3 = client.CreateAndCondition(ccondition, ccondition2);
 			try
 			{
