@@ -34,13 +34,13 @@ namespace BrowseModeEnhance
             string imageStyle = element.element.Style["background-image"];
             if (imageStyle.ToLower().Contains("url"))
             {
-                this.background = ((string)(Program.myWindowEyes.myStrings[("IMAGE")])).Replace("%1", imageStyle);
+                this.background = ((string)Program.myWindowEyes.myStrings["IMAGE"]).Replace("%1", imageStyle);
             }
             else
             {
                 string colorStyle = element.element.Style["background-color"];
                 if (colorStyle.Equals("transparent"))
-                    this.background = ((string)(Program.myWindowEyes.myStrings[("NO_COLOR")]));
+                    this.background = (string)Program.myWindowEyes.myStrings["NO_COLOR"];
                 else
                     background = GetColor(colorStyle);
             }
@@ -52,19 +52,19 @@ namespace BrowseModeEnhance
             string fontProperties = string.Empty;
 
             if (!string.IsNullOrEmpty(family))
-                fontProperties += string.Format(General.DETAIL_FORMAT, (string)(Program.myWindowEyes.myStrings[("ELEMENT_PROPERTIES_FONTFAMILY")]), family);
+                fontProperties += string.Format(General.DETAIL_FORMAT, (string)Program.myWindowEyes.myStrings["ELEMENT_PROPERTIES_FONTFAMILY"], family);
 
             if (!string.IsNullOrEmpty(size))
-                fontProperties += string.Format(General.DETAIL_FORMAT, (string)(Program.myWindowEyes.myStrings[("ELEMENT_PROPERTIES_FONTSIZE")]), size);
+                fontProperties += string.Format(General.DETAIL_FORMAT, (string)Program.myWindowEyes.myStrings["ELEMENT_PROPERTIES_FONTSIZE"], size);
 
             if (!string.IsNullOrEmpty(style))
-                fontProperties += string.Format(General.DETAIL_FORMAT, (string)(Program.myWindowEyes.myStrings[("ELEMENT_PROPERTIES_FONTSTYLE")]), style);
+                fontProperties += string.Format(General.DETAIL_FORMAT, (string)Program.myWindowEyes.myStrings["ELEMENT_PROPERTIES_FONTSTYLE"], style);
 
             if (!string.IsNullOrEmpty(foreground))
-                fontProperties += string.Format(General.DETAIL_FORMAT, (string)(Program.myWindowEyes.myStrings[("ELEMENT_PROPERTIES_FOREGROUND")]), foreground);
+                fontProperties += string.Format(General.DETAIL_FORMAT, (string)Program.myWindowEyes.myStrings["ELEMENT_PROPERTIES_FOREGROUND"], foreground);
 
             if (!string.IsNullOrEmpty(background))
-                fontProperties += string.Format(General.DETAIL_FORMAT, (string)(Program.myWindowEyes.myStrings[("ELEMENT_PROPERTIES_BACKGROUND")]),background);
+                fontProperties += string.Format(General.DETAIL_FORMAT, (string)Program.myWindowEyes.myStrings["ELEMENT_PROPERTIES_BACKGROUND"],background);
 
             return fontProperties;
         }
@@ -96,18 +96,18 @@ namespace BrowseModeEnhance
             temp = element.element.Style["font-weight"];
             if (!string.IsNullOrEmpty(temp))
                 if (Program.advancedOptions)
-                    properties += ", " + ((string)(Program.myWindowEyes.myStrings[("WEIGHT")])).Replace("%1", temp);
+                    properties += ", " + ((string)Program.myWindowEyes.myStrings["WEIGHT"]).Replace("%1", temp);
 
             temp = element.element.Style["text-align"];
             if (!string.IsNullOrEmpty(temp))
                 if (Program.advancedOptions)
-                    properties += ", " + ((string)(Program.myWindowEyes.myStrings[("ALIGN")])).Replace("%1", temp);
+                    properties += ", " + ((string)Program.myWindowEyes.myStrings["ALIGN"]).Replace("%1", temp);
 
 
             temp = element.element.Style["text-decoration"];
             if (!string.IsNullOrEmpty(temp))
                 if (Program.advancedOptions)
-                    properties += ", " + ((string)(Program.myWindowEyes.myStrings[("DECORATION")])).Replace("%1", temp);
+                    properties += ", " + ((string)Program.myWindowEyes.myStrings["DECORATION"]).Replace("%1", temp);
 
             if (string.IsNullOrEmpty(properties))
                 return string.Empty;

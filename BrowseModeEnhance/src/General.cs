@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using WindowEyes;
 using IAccessible2Lib;
 using System.Reflection;
@@ -26,23 +25,20 @@ namespace BrowseModeEnhance
             get
             {
                 Enums.Host retHost = Enums.Host.unknown;
-                StringBuilder sb = new StringBuilder();
-                sb.Append(Program.myWindowEyes.FocusedWindow.ClassName);
+                string className = Program.myWindowEyes.FocusedWindow.ClassName;
 
-                if (sb.ToString().Equals("Internet Explorer_Server"))
+                if (className.Equals("Internet Explorer_Server"))
                 {
                     retHost = Enums.Host.ie;
                 }
-                else if (sb.ToString().Equals("MozillaContentWindowClass"))
+                else if (className.Equals("MozillaContentWindowClass"))
                 {
                     retHost = Enums.Host.mozilla;
                 }
-                else if (sb.ToString().Equals("Chrome_RenderWidgetHostHWND"))
+                else if (className.Equals("Chrome_RenderWidgetHostHWND"))
                 {
                     retHost = Enums.Host.chrome;
                 }
-
-                sb = null;
 
                 return retHost;
             }
@@ -138,7 +134,7 @@ namespace BrowseModeEnhance
             if (window != null)
             {
                 BrowseMode2 bMode2 = window.BrowseMode2;
-                brVal = bMode2 == null ? false : true;
+                brVal = bMode2 != null;
             }
             return brVal;
         }
@@ -156,7 +152,7 @@ namespace BrowseModeEnhance
 
         public static bool IsChecked(int value)
         {
-            return value == 1 ? true : false;
+            return value == 1;
         }
 
         public static void MsgBox(string msg, Window owner)

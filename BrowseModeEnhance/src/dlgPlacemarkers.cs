@@ -150,8 +150,8 @@ namespace BrowseModeEnhance
             {
                 if (myDialog != null)
                 {
-                    ((dynamic)myDialog)["txtName"].Text = tmpPlacemarker.Name;
-                    ((dynamic)myDialog)["btnAdd"].Enabled = tmpPlacemarker.Name.Length > 0;
+                    myDialog["txtName"].Text = tmpPlacemarker.Name;
+                    myDialog["btnAdd"].Enabled = tmpPlacemarker.Name.Length > 0;
 
                     LoadPlacemarkers(false);
 
@@ -168,7 +168,7 @@ namespace BrowseModeEnhance
 
         void LoadHotkeyIDs()
         {
-            dynamic cbID = (dynamic)myDialog["cbID"];
+            dynamic cbID = myDialog["cbID"];
             cbID.Clear();
             for (int h = 0; h < 10; h++)
             {
@@ -208,16 +208,16 @@ namespace BrowseModeEnhance
                 {
                     if (HotkeyIDExists(tmpPlacemarker.HotkeyID) && tmpPlacemarker.HotkeyID != GetSelectedHotkeyID())
                     {
-                        string msg = ((string)Program.myWindowEyes.myStrings("PLACEMARKER_EXISTS")).Replace("%1", ((dynamic)myDialog)["cbID"].Text);
+                        string msg = ((string)Program.myWindowEyes.myStrings("PLACEMARKER_EXISTS")).Replace("%1", myDialog["cbID"].Text);
                         General.MsgBox(msg, myDialog.Window);
                         SelectHotkeyID(tmpPlacemarker.HotkeyID);
                         tmpPlacemarker.HotkeyID = GetSelectedHotkeyID();
-                        ((dynamic)myDialog)["cbID"].Focus();
-                        ((dynamic)myDialog)["btnAdd"].Enabled = false;
+                        myDialog["cbID"].Focus();
+                        myDialog["btnAdd"].Enabled = false;
                     }
                     else
                     {
-                        ((dynamic)myDialog)["btnAdd"].Enabled = true;
+                        myDialog["btnAdd"].Enabled = true;
                     }
                 }
             }
@@ -229,7 +229,7 @@ namespace BrowseModeEnhance
 
         void cbIDSelectionChange(Control sender)
         {
-            ((dynamic)myDialog)["btnAdd"].Enabled = true;
+            myDialog["btnAdd"].Enabled = true;
         }
 
         int GetSelectedHotkeyID()
@@ -302,15 +302,15 @@ namespace BrowseModeEnhance
         {
             try
             {
-                tmpPlacemarker.Name = ((dynamic)myDialog)["txtName"].Text;
-                tmpPlacemarker.HotkeyID = ((dynamic)myDialog)["cbID"].Data;
-                tmpPlacemarker.AppliesTo = (CheckState)((dynamic)myDialog)["rbtnWebpage"].Checked == CheckState.csChecked ? Enums.pmAppliesTo.webpage : Enums.pmAppliesTo.domain;
+                tmpPlacemarker.Name = myDialog["txtName"].Text;
+                tmpPlacemarker.HotkeyID = myDialog["cbID"].Data;
+                tmpPlacemarker.AppliesTo = (CheckState)myDialog["rbtnWebpage"].Checked == CheckState.csChecked ? Enums.pmAppliesTo.webpage : Enums.pmAppliesTo.domain;
                 tmpPlacemarker.Value = tmpPlacemarker.AppliesTo == Enums.pmAppliesTo.webpage ? tmpPlacemarker.Webpage : tmpPlacemarker.Domain;
                 if (HotkeyIDExists(tmpPlacemarker.HotkeyID) && tmpPlacemarker.HotkeyID != GetSelectedHotkeyID())
                 {
-                    string msg = ((string)Program.myWindowEyes.myStrings("PLACEMARKER_EXISTS")).Replace("%1", ((dynamic)myDialog)["cbID"].Text);
+                    string msg = ((string)Program.myWindowEyes.myStrings("PLACEMARKER_EXISTS")).Replace("%1", myDialog["cbID"].Text);
                     General.MsgBox(msg, myDialog.Window);
-                    ((dynamic)myDialog)["txtName"].Focus();
+                    myDialog["txtName"].Focus();
                     return;
                 }
                 if (IsAdding())
@@ -324,7 +324,7 @@ namespace BrowseModeEnhance
                 }
                 else
                 {
-                    ListViewItem lvItem = ((dynamic)myDialog)["lvPlacemarkers"].items.Selected.Item(1);
+                    ListViewItem lvItem = myDialog["lvPlacemarkers"].items.Selected.Item(1);
                     int id = lvItem.Data;
                     Placemarker pm = Program.placemarkers.entries.Find(item => item.ID == id);
                     Program.placemarkers.Update(pm, tmpPlacemarker);
@@ -332,10 +332,10 @@ namespace BrowseModeEnhance
                 tmpPlacemarker = new Placemarker { ID = Program.placemarkers.GetNextID(), HotkeyID = Program.placemarkers.GetNextHotkeyID() };
                 Program.placemarkers.Serialize();
                 LoadPlacemarkers(false);
-                ((dynamic)myDialog)["txtName"].Text = string.Empty;
+                myDialog["txtName"].Text = string.Empty;
                 UpdateEnabled();
                 UpdateDefaultButton();
-                ((dynamic)myDialog)["lvPlacemarkers"].Focus();
+                myDialog["lvPlacemarkers"].Focus();
             }
             catch (Exception e)
             {
@@ -372,12 +372,12 @@ namespace BrowseModeEnhance
                 LoadPlacemarkers(false);
                 UpdateEnabled();
                 UpdateDefaultButton();
-                if (((dynamic)myDialog)["lvPlacemarkers"].items.Count > 0)
+                if (myDialog["lvPlacemarkers"].items.Count > 0)
                 {
-                    ((dynamic)myDialog)["lvPlacemarkers"].Focus();
+                    myDialog["lvPlacemarkers"].Focus();
                     return;
                 }
-                ((dynamic)myDialog)["btnClose"].Focus();
+                myDialog["btnClose"].Focus();
             }
             catch (Exception e)
             {
@@ -406,18 +406,18 @@ namespace BrowseModeEnhance
                     if (item != null && item.index == EventInfo)
                     {
                         tmpPlacemarker = Program.placemarkers.GetPlacemarkerByID(item.Data);
-                        ((dynamic)myDialog)["txtName"].Text = tmpPlacemarker.Name;
+                        myDialog["txtName"].Text = tmpPlacemarker.Name;
                         SelectHotkeyID(tmpPlacemarker.HotkeyID);
-                        ((dynamic)myDialog)["btnAdd"].Text = Program.myWindowEyes.myStrings("UPDATE_ENTRY");
+                        myDialog["btnAdd"].Text = Program.myWindowEyes.myStrings("UPDATE_ENTRY");
                         if (tmpPlacemarker.AppliesTo == Enums.pmAppliesTo.webpage)
                         {
-                            ((dynamic)myDialog)["rbtnWebpage"].Checked = true;
-                            ((dynamic)myDialog)["rbtnDomain"].Checked = false;
+                            myDialog["rbtnWebpage"].Checked = true;
+                            myDialog["rbtnDomain"].Checked = false;
                         }
                         else
                         {
-                            ((dynamic)myDialog)["rbtnWebpage"].Checked = false;
-                            ((dynamic)myDialog)["rbtnDomain"].Checked = true;
+                            myDialog["rbtnWebpage"].Checked = false;
+                            myDialog["rbtnDomain"].Checked = true;
                         }
                         LoadHotkeyIDs();
                     }

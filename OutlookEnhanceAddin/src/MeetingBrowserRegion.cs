@@ -27,30 +27,30 @@ namespace OutlookEnhanceAddin
                 ThisAddIn.wb = this.webBrowser1;
 
 
-                this.lblFrom.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_FROM").Replace(" %1", ": "));
-                this.editFrom.Width = (int)(this.Right - 80);
+                this.lblFrom.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_FROM").Replace(" %1", ": ");
+                this.editFrom.Width = this.Right - 80;
 
-                this.lblSent.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_DATE").Replace(" %1", ": "));
-                this.editSent.Width = (int)(this.Right - 80);
+                this.lblSent.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_DATE").Replace(" %1", ": ");
+                this.editSent.Width = this.Right - 80;
 
-                this.editRequired.Width = (int)(this.Right - 80);
+                this.editRequired.Width = this.Right - 80;
 
-                this.lblOptional.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_OPTIONAL").Replace(" %1", ": "));
-                this.editOptional.Width = (int)(this.Right - 80);
+                this.lblOptional.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_OPTIONAL").Replace(" %1", ": ");
+                this.editOptional.Width = this.Right - 80;
 
-                this.lblLocation.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_LOCATION").Replace(" %1", ": "));
-                this.editLocation.Width = (int)(this.Right - 80);
+                this.lblLocation.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_LOCATION").Replace(" %1", ": ");
+                this.editLocation.Width = this.Right - 80;
 
-                this.lblSubject.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_SUBJECT").Replace(" %1", ": "));
-                this.editSubject.Width = (int)(this.Right - 80);
+                this.lblSubject.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_SUBJECT").Replace(" %1", ": ");
+                this.editSubject.Width = this.Right - 80;
 
-                this.lblStartTime.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_START_TIME").Replace(" %1", ": "));
-                this.editStartTime.Width = (int)(this.Right - 80);
+                this.lblStartTime.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_START_TIME").Replace(" %1", ": ");
+                this.editStartTime.Width = this.Right - 80;
 
-                this.lblEndTime.Text = ((string)ThisAddIn.myStrings("MSG_FIELDS_END_TIME").Replace(" %1", ": "));
-                this.editEndTime.Width = (int)(this.Right - 80);
+                this.lblEndTime.Text = (string)ThisAddIn.myStrings("MSG_FIELDS_END_TIME").Replace(" %1", ": ");
+                this.editEndTime.Width = this.Right - 80;
 
-                this.btnAttachments.Text = ((string)ThisAddIn.myStrings("Key03_Name"));
+                this.btnAttachments.Text = (string)ThisAddIn.myStrings("Key03_Name");
 
                 this.webBrowser1.Navigating += new WebBrowserNavigatingEventHandler(this.webBrowser1_Navigating);
                 this.webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser1_DocumentCompleted);

@@ -35,8 +35,7 @@ namespace VirtualViewHelper
                     {
                         ms.Page p = pane.Pages[i];
                         MyDebug.Write("\t\t\t\t\tpage " + i);
-                        object o = (object)p.EnhMetaFileBits;
-                        using (var mem = new MemoryStream((byte[])o))
+                        using (var mem = new MemoryStream((byte[])p.EnhMetaFileBits))
                         {
                             Image img = Image.FromStream(mem);
                             sb.Append(ImageParser.Parse(new Bitmap(img)));

@@ -101,7 +101,7 @@ namespace VirtualViewHelper
         private static Bitmap MassageImage(Bitmap bmp)
         {
             MyDebug.Write(">>>ImageParser::MassageImage");
-            using (Bitmap newbmp = (AdjustContrast(grayscale ? GrayScale(bmp) : bmp, contrast)))
+            using (Bitmap newbmp = AdjustContrast(grayscale ? GrayScale(bmp) : bmp, contrast))
             {
                 int width = Convert.ToInt32(bmp.Width * sizer);
                 int height = Convert.ToInt32(bmp.Height * sizer);

@@ -57,7 +57,7 @@ namespace VirtualViewHelper {
 
 				// finally
 				if (image != null) {
-					result = (String)ImageParser.Parse(image);
+					result = ImageParser.Parse(image);
 				}
 
 			}

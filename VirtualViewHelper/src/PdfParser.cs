@@ -15,7 +15,7 @@ namespace VirtualViewHelper {
         private static bool pdfAsImages = false;
 
         public static void GetSettings() {
-            if (VirtualViewHelper.Program.iniFile != null)
+            if (Program.iniFile != null)
             {
                 normalPDF = Convert.ToBoolean(Program.iniFile["Options", "NormalPDF", normalPDF]);
                 ignorePDFImages = Convert.ToBoolean(Program.iniFile["Options", "IgnorePDFImages", ignorePDFImages]);
