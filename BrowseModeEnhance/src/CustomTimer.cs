@@ -17,7 +17,7 @@ namespace BrowseModeEnhance
         /// <summary>
         /// The delegate method which will be executed when triger the event.
         /// </summary>
-        private Action bk;
+        private Action action;
 
         /// <summary>
         /// We wrapper the TimerAction event to simply the framework call.
@@ -31,10 +31,10 @@ namespace BrowseModeEnhance
                 Action setToHandler;
                 do
                 {
-                    wasHandler = bk;
+                    wasHandler = action;
                     setToHandler = (Action)Delegate.Combine(wasHandler, value);
                 }
-                while (Interlocked.CompareExchange<Action>(ref this.bk, setToHandler, wasHandler) != wasHandler);
+                while (Interlocked.CompareExchange<Action>(ref this.action, setToHandler, wasHandler) != wasHandler);
             }
             remove
             {
@@ -42,10 +42,10 @@ namespace BrowseModeEnhance
                 Action setToHandler;
                 do
                 {
-                    wasHandler = bk;
+                    wasHandler = action;
                     setToHandler = (Action)Delegate.Remove(wasHandler, value);
                 }
-                while (Interlocked.CompareExchange<Action>(ref this.bk, setToHandler, wasHandler) != wasHandler);
+                while (Interlocked.CompareExchange<Action>(ref this.action, setToHandler, wasHandler) != wasHandler);
             }
         }
 
@@ -63,13 +63,13 @@ namespace BrowseModeEnhance
         {
             startTime = _startTime;
             periodTime = _periodTime;
-            bk = _action;
+            action = _action;
         }
 
         ~CustomTimer()
         {
             this.Stop();
-            this.bk = null;
+            this.action = null;
         }
         public void Start()
         {
@@ -95,7 +95,7 @@ namespace BrowseModeEnhance
 
         private void timer_tick(object State)
         {
-            bk();
+            action();
         }
 
     }

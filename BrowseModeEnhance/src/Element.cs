@@ -125,12 +125,12 @@ namespace BrowseModeEnhance {
         private Dictionary<string, string> GetAttributes() {
             Dictionary<string, string> tempAttribs = new Dictionary<string,string>();
             if (element.Attributes != null) {
-                string[] _split1 = element.Attributes.Split('\0');
-                foreach (string attrib in _split1) {
+                string[] pairs = element.Attributes.Split('\0');
+                foreach (string attrib in pairs) {
                     if(attrib.Length>0) {
-                        string[] _split2 = attrib.Split(new[] { '=' }, 2);
-                        if (_split2.Length > 1) {
-                            tempAttribs.Add(_split2[0].Trim(), _split2[1].Trim());
+                        string[] nameAndValue = attrib.Split(new[] { '=' }, 2);
+                        if (nameAndValue.Length > 1) {
+                            tempAttribs.Add(nameAndValue[0].Trim(), nameAndValue[1].Trim());
                         }
                     }
                 }

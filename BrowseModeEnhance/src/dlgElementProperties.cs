@@ -33,44 +33,44 @@ namespace BrowseModeEnhance
         /// </summary>
         private bool DialogProc(Dialog dObj, DialogEvent dEvent, string dId, Control dControl, Object parm)
         {
-            bool e = false;
+            bool handled = false;
             switch (dId)
             {
                 case "btnClose":
                     if (dEvent == DialogEvent.buttonClicked)
                     {
                         Task.Factory.StartNew(() => { btnCloseClicked(dControl); });
-                        e = true;
+                        handled = true;
                     }
-                    return e;
+                    return handled;
 
                 case "chkAdvanced":
                     if (dEvent == DialogEvent.checkboxClicked)
                     {
                         Task.Factory.StartNew(() => { chkShowAdvancedClicked(dControl); });
-                        e = true;
+                        handled = true;
                     }
-                    return e;
+                    return handled;
                 case "lvStyles":
                     if (dEvent == DialogEvent.listviewFocus)
                     {
                         Task.Factory.StartNew(() => { lvStylesFocused(dControl); });
-                        e = true;
+                        handled = true;
                     }
-                    return e;
+                    return handled;
             }
 
             //Switch for dialog events (events not related to a control)...
             if(dEvent == DialogEvent.dialogCreated){
                 Task.Factory.StartNew(() => { dialogCreated(); });
-                e = true;
+                handled = true;
             }
             if (dEvent == DialogEvent.dialogClosing)
             {
                 Task.Factory.StartNew(() => { dialogClosing(); });
-                e = true;
+                handled = true;
             }
-            return e;
+            return handled;
         }
         /// <summary>
         /// This function handles the creation event of the Dialog.
@@ -147,13 +147,13 @@ namespace BrowseModeEnhance
                     {
                         try
                         {
-                            string i = Convert.ToString(Program.myWindowEyes.FocusedWindow.BrowseMode2.CurrentElement.get_Style(s));
-                            if (!string.IsNullOrEmpty(i))
+                            string value = Convert.ToString(Program.myWindowEyes.FocusedWindow.BrowseMode2.CurrentElement.get_Style(s));
+                            if (!string.IsNullOrEmpty(value))
                             {
                                 dynamic ListItem = lv.NewItem();
                                 ListItem.Text[0] = s;
                                 ListItem.Insert(lv.items.Count);
-                                ListItem.Text[1] = i;
+                                ListItem.Text[1] = value;
                             }
                         } catch (Exception exp)
                         {

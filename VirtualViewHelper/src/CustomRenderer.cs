@@ -29,13 +29,13 @@ namespace VirtualViewHelper {
             if (!ignoreImages) {
                 PdfImageObject image = renderInfo.GetImage();
 
-                using (MemoryStream stream1 = new MemoryStream()) {
+                using (MemoryStream stream = new MemoryStream()) {
                     // preparing byte array to store image data
                     byte[] imageBytes = image.GetImageAsBytes();
-                    stream1.Write(imageBytes, 0, imageBytes.Length);
-                    stream1.Position = 0;
+                    stream.Write(imageBytes, 0, imageBytes.Length);
+                    stream.Position = 0;
                     // loading Image from MemoryStream
-                    Bitmap img = (Bitmap)System.Drawing.Image.FromStream(stream1);
+                    Bitmap img = (Bitmap)System.Drawing.Image.FromStream(stream);
                     count++;
 
                     Result.Append(ImageParser.Parse(img));

@@ -15,9 +15,9 @@ namespace VirtualViewHelper {
 			if (File.Exists(Convert.ToString(source))) {
 				
 				Program.vv_so.File = source;
-				string x = Path.GetExtension(source).ToLower();
-				MyDebug.Write("\tis file: " + x);
-				switch (x) {
+				string extension = Path.GetExtension(source).ToLower();
+				MyDebug.Write("\tis file: " + extension);
+				switch (extension) {
 					case ".pdf":
 						result = PdfParser.Parse(source);
 						break;
@@ -91,8 +91,8 @@ namespace VirtualViewHelper {
 			Boolean result = false;
 
 			if(!String.IsNullOrEmpty(source)) {
-				string x = Path.GetExtension(source).ToLower();
-				result = (x.Equals(".jpg") || x.Equals(".gif") || x.Equals(".bmp") || x.Equals(".png") || x.Contains(".tif"));
+				string extension = Path.GetExtension(source).ToLower();
+				result = (extension.Equals(".jpg") || extension.Equals(".gif") || extension.Equals(".bmp") || extension.Equals(".png") || extension.Contains(".tif"));
 			}
 
 			return result;

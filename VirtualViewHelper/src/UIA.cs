@@ -21,12 +21,12 @@ namespace VirtualViewHelper
 
 		void InitGetWindowText()
 		{
-			UIAutomationClient.IUIAutomationCondition ccondition = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsControlElementPropertyId, true);
-			UIAutomationClient.IUIAutomationCondition ccondition2 = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsOffscreenPropertyId, false);
-			UIAutomationClient.IUIAutomationCondition ccondition3 = client.CreateAndCondition(ccondition, ccondition2);
+			UIAutomationClient.IUIAutomationCondition controlCondition = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsControlElementPropertyId, true);
+			UIAutomationClient.IUIAutomationCondition onscreenCondition = client.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsOffscreenPropertyId, false);
+			UIAutomationClient.IUIAutomationCondition condition = client.CreateAndCondition(controlCondition, onscreenCondition);
 			try
 			{
-				tw = client.CreateTreeWalker(ccondition3);
+				tw = client.CreateTreeWalker(condition);
 			}
 			catch (Exception e)
 			{
@@ -75,8 +75,8 @@ namespace VirtualViewHelper
 
 		UIAutomationClient.IUIAutomationElement GetParent(UIAutomationClient.IUIAutomationElement e)
 		{
-			UIAutomationClient.IUIAutomationCondition ccondition = client.ContentViewCondition;
-			UIAutomationClient.IUIAutomationTreeWalker tw = client.CreateTreeWalker(ccondition);
+			UIAutomationClient.IUIAutomationCondition condition = client.ContentViewCondition;
+			UIAutomationClient.IUIAutomationTreeWalker tw = client.CreateTreeWalker(condition);
 			return tw.GetParentElement(e);
 		}
 	}
