@@ -9,7 +9,7 @@ namespace BrowseModeEnhance
 {
     class MyWindowEyes
     {
-        #region SharedObject GUIDs
+        #region SharedObject names
         private const String SO_CHECK_FOR_UPDATE = "com.GWMicro.GWToolkit.CheckForUpdate";
         private const String SO_STANDARD_HELP_DIALOG = "com.GWMicro.GWToolkit.StandardHelpDialog";
         #endregion
