@@ -56,7 +56,6 @@ focus cbID
 focus txtName
 show
 press btnClose
-press btnClose
 quit
 ");
         Assert.Contains("    1. 2 | Contact | webpage | https://www.example.org/index.html\n    2. 1 | Links | domain | www.example.org\n    3. None | A photo | webpage |", output);
@@ -64,22 +63,23 @@ quit
         Assert.Contains("> hotkey hkLine\nspeak: Contact", output);
         Assert.Contains("btnAdd (button, disabled): &Add", output);
         Assert.Contains("btnAdd is disabled", output);
-        Assert.Contains("dialog opened: Message", output);
-        Assert.Contains("lblMsg (static): Hotkey 3 is already used by another placemarker on this page.", output);
+        // the new placemarker's hotkey is the next after the highest of this page, 3: no duplicate to warn of
+        Assert.DoesNotContain("dialog opened: Message", output);
         string xml = File.ReadAllText(Path.Combine(folder, "Placemarkers.xml"));
         Assert.Contains("<Name>Links</Name>", xml);
         Assert.DoesNotContain("photo", xml);
 
-        output = Run(folder, "page ie PAGE https://www.example.org/other.html\nhotkey hkPlacemarkerDialog\nshow\npress chkShowAll\nshow\nquit\n");
+        output = Run(folder, "page ie PAGE https://www.example.org/other.html\nhotkey hkPlacemarkerDialog\nshow\npress chkShowAll\nshow\ntype txtName Other\npress btnAdd\nshow\nquit\n");
         Assert.Contains("  lvPlacemarkers (listview): \n    1. 1 | Links | domain | www.example.org\n  chkShowAll", output);
         Assert.Contains("    1. 2 | Contact | webpage | https://www.example.org/index.html\n    2. 1 | Links | domain | www.example.org\n  chkShowAll", output);
+        Assert.Contains("    2. 1 | Links | domain | www.example.org\n    3. 2 | Other | webpage | https://www.example.org/other.html\n  chkShowAll", output);
     }
 
     const string Saved = @"<?xml version='1.0'?>
 <ArrayOfPlacemarker xmlns:xsd='http://www.w3.org/2001/XMLSchema' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance'>
-  <Placemarker><ID>0</ID><HotkeyID>1</HotkeyID><Name>Links</Name><AppliesTo>webpage</AppliesTo>
+  <Placemarker><ID>0</ID><HotkeyID>8</HotkeyID><Name>Links</Name><AppliesTo>webpage</AppliesTo>
     <Value>https://www.example.org/index.html</Value><Path>/html[1]/body[1]/h2[2]</Path></Placemarker>
-  <Placemarker><ID>1</ID><HotkeyID>2</HotkeyID><Name>Contact</Name><AppliesTo>domain</AppliesTo>
+  <Placemarker><ID>1</ID><HotkeyID>9</HotkeyID><Name>Contact</Name><AppliesTo>domain</AppliesTo>
     <Value>www.example.org</Value><Path>/html[1]/body[1]/h2[1]</Path></Placemarker>
   <Placemarker><ID>2</ID><HotkeyID>3</HotkeyID><Name>Elsewhere</Name><AppliesTo>webpage</AppliesTo>
     <Value>https://www.example.org/other.html</Value><Path>/html[1]/body[1]/h1[1]</Path></Placemarker>
@@ -91,18 +91,26 @@ quit
         string folder = Programs.NewFolder("BrowseModeEnhance");
         Programs.Write(folder, "Placemarkers.xml", Saved);
         string output = Run(folder, @"page ie PAGE https://www.example.org/index.html?q=1
-hotkey hkPlacemarkerHotkey 1
+hotkey hkPlacemarkerHotkey 8
 hotkey hkPlacemarkerHotkey 3
 goto //h1
 hotkey hkPlacemarkerNext
 hotkey hkPlacemarkerNext
 hotkey hkPlacemarkerNext
 hotkey hkPlacemarkerPrior
+hotkey hkPlacemarkerDialog
+focus cbID
+focus txtName
+show
+press btnClose
+press btnClose
 page ie PAGE https://www.example.net/
 hotkey hkPlacemarkerNext
+window Notepad
+hotkey hkPlacemarkerHotkey 8
 quit
 ");
-        Assert.Contains("> hotkey hkPlacemarkerHotkey 1\nspeak: Links\n> hotkey hkPlacemarkerHotkey 3\nspeak: No placemarker", output);
+        Assert.Contains("> hotkey hkPlacemarkerHotkey 8\nspeak: Links\n> hotkey hkPlacemarkerHotkey 3\nspeak: No placemarker", output);
         Assert.Contains(@"> hotkey hkPlacemarkerNext
 speak: Contact
 > hotkey hkPlacemarkerNext
@@ -113,6 +121,9 @@ speak: Contact
 > hotkey hkPlacemarkerPrior
 speak: Wrapping from top
 speak: Links", output.Replace("\r", ""));
-        Assert.Contains("> hotkey hkPlacemarkerNext\nspeak: No placemarker", output);
+        // with 8 and 9 taken the next hotkey is 9: a duplicate
+        Assert.Contains("dialog opened: Message", output);
+        Assert.Contains("lblMsg (static): Hotkey 1 is already used by another placemarker on this page.", output);
+        Assert.Contains("> hotkey hkPlacemarkerNext\nspeak: No placemarker\n> window Notepad\n> hotkey hkPlacemarkerHotkey 8\nspeak: No placemarker\n> quit", output);
     }
 }

@@ -22,7 +22,7 @@ namespace BrowseModeEnhance
 
         public void DoPlacemarkerJump(int HotKeyParameter)
         {
-            string previousUrl = Program.myWindowEyes.FocusedWindow.BrowseMode2.Placemarker;
+            string previousUrl = Program.myWindowEyes.FocusedWindow.BrowseMode2?.Placemarker;
             string previousHighlight = string.Empty;
 
             Placemarker p = Program.placemarkers.GetPlacemarkerByHotkeyID(HotKeyParameter);
@@ -95,6 +95,7 @@ namespace BrowseModeEnhance
                     else
                     {
                         Speech.NoPlacemarker(); // no placemarkers for this page
+                        return;
                     }
                 }
 
@@ -222,7 +223,7 @@ namespace BrowseModeEnhance
             {
                 if (p.MatchesWebpageOrDomain(url))
                 {
-                   if (p.HotkeyID + 1 < 10)
+                   if (p.HotkeyID + 1 < 10 && p.HotkeyID + 1 > nextId)
                    {
                        nextId = p.HotkeyID + 1;
                    }

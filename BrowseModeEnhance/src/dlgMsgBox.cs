@@ -29,6 +29,7 @@ namespace BrowseModeEnhance
             }
             else
             {
+                mre.Reset();
                 myDialog = Program.myWindowEyes.weapp.Dialog(Program.myWindowEyes.myXMLFile, "dlgMsgBox", DialogProc, msg, owner);
             }
             mre.WaitOne();

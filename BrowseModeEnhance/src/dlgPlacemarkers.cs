@@ -331,7 +331,7 @@ namespace BrowseModeEnhance
                 }
                 tmpPlacemarker = new Placemarker { ID = Program.placemarkers.GetNextID(), HotkeyID = Program.placemarkers.GetNextHotkeyID() };
                 Program.placemarkers.Serialize();
-                LoadPlacemarkers(false);
+                LoadPlacemarkers((CheckState)myDialog["chkShowAll"].Checked == CheckState.csChecked);
                 myDialog["txtName"].Text = string.Empty;
                 UpdateEnabled();
                 UpdateDefaultButton();
@@ -369,7 +369,7 @@ namespace BrowseModeEnhance
                 int id = item.Data;
                 Program.placemarkers.entries.Remove(Program.placemarkers.GetPlacemarkerByID(id));
                 Program.placemarkers.Serialize();
-                LoadPlacemarkers(false);
+                LoadPlacemarkers((CheckState)myDialog["chkShowAll"].Checked == CheckState.csChecked);
                 UpdateEnabled();
                 UpdateDefaultButton();
                 if (myDialog["lvPlacemarkers"].items.Count > 0)
