@@ -53,6 +53,7 @@ public class IEEnhanceTests
     {
         var output = new StringWriter();
         TextWriter console = Console.Out;
+        WindowEyes.Window focused = WindowEyes.Host.FocusedWindow;
         Console.SetOut(output);
         try
         {
@@ -62,7 +63,13 @@ public class IEEnhanceTests
             IEEnhance.Program.myINIFile = Path.Combine(IEEnhance.Program.ci.ScriptPath, "IEEnhance.ini");
             IEEnhance.Program.strings = new IEEnhance.LanguageStrings(Path.Combine(IEEnhance.Program.ci.ScriptPath, "IEEnhance.xml"));
             IEEnhance.Program.client = new UIAutomationClient.CUIAutomation();
+            // a bar that is up when the monitor starts is announced at once
+            var bar = new WindowEyes.Window("Frame Notification Bar");
+            bar.element.Add(new UIAutomationClient.UIElement(UIAutomationClient.UIA_ControlTypeIds.UIA_ButtonControlTypeId, "Close"));
+            WindowEyes.Host.FocusedWindow = bar;
+            WindowEyes.Host.spoken.Reset();
             var monitor = new IEEnhance.NotificationBarUIA();
+            Assert.True(WindowEyes.Host.spoken.WaitOne(10000));
             WindowEyes.Host.spoken.Reset();
             WindowEyes.Host.ShowNotificationBar(new[] { "Pop-ups were blocked.", "Allow once" });
             Assert.True(WindowEyes.Host.spoken.WaitOne(10000));
@@ -71,7 +78,9 @@ public class IEEnhanceTests
         finally
         {
             Console.SetOut(console);
+            WindowEyes.Host.FocusedWindow = focused;
         }
+        Assert.Contains("play: IEEnhance.wav\nspeak: Close , \n", output.ToString().Replace("\r\n", "\n"));
         Assert.Contains("play: IEEnhance.wav\nspeak: Pop-ups were blocked., Allow once , \n", output.ToString().Replace("\r\n", "\n"));
     }
 }

@@ -17,12 +17,12 @@ namespace IEEnhance
 
 			if ( element != null )
 			{
+				InitTimer();
+
 				Program.client.AddAutomationEventHandler( UIA_EventIds.UIA_SystemAlertEventId, element, TreeScope.TreeScope_Subtree, null, this );
 			
 				//  Invoke event handler the first time, so if the Notification Bar is already visible, we will get status messages
 				HandleAutomationEvent( element, UIA_EventIds.UIA_SystemAlertEventId );
-
-				InitTimer();
 			}
 		}
 
