@@ -28,9 +28,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         public Inspector ActiveInspector() => inspectors.LastOrDefault();
 
-        // the active window is the inspector on top
-        public Inspector ActiveWindow() => ActiveInspector();
-
         public object CreateItem(OlItemType itemType) => itemType == OlItemType.olMailItem ? new MailItem() : itemType == OlItemType.olContactItem ? (object)new ContactItem() : null;
 
         // Outlook loads the add-in: the class that VSTO's runtime starts

@@ -98,12 +98,16 @@ public class OutlookEnhanceTests
         Control first = ShowMeeting(), second = ShowMeeting();
         var body = first.Controls["webBrowser1"];
         int secondWidth = second.Controls["webBrowser1"].Width;
+        // the first meeting has no attachments, the active second one has
+        ((Outlook.MeetingItem)((Microsoft.Office.Tools.Outlook.FormRegionBase)first).OutlookItem).AttachmentNames.Clear();
         // the first body has loaded (Mono's WebBrowser raises no DocumentCompleted) and its window is resized
         var completed = typeof(WebBrowser).GetMethod("OnDocumentCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         completed.Invoke(body, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri("about:blank")) });
         first.FindForm().Width -= 100;
         Assert.Equal(outlook.ActiveInspector().Width - 20, body.Width);
         Assert.Equal(secondWidth, second.Controls["webBrowser1"].Width);
+        Assert.False(first.Controls["btnAttachments"].Visible);
+        Assert.True(second.Controls["btnAttachments"].Visible);
     }
 
     [Fact]

@@ -21,6 +21,7 @@ namespace OutlookEnhanceAddin
 				if (mailKey != null)
 				{
 					result = (int)mailKey.GetValue("BlockExtContent", 1);
+					mailKey.Close();
 				}
 			}
 			catch { }

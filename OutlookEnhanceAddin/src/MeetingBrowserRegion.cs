@@ -135,10 +135,11 @@ namespace OutlookEnhanceAddin
                 this.Dispose();
                 this.DestroyHandle();
             }
-            catch
+            catch (Exception ex)
             {
                 StackTrace trace = new StackTrace(new StackFrame(true));
                 StackFrame frame = trace.GetFrame(0);
+                MyDebug.Exception(ex);
             }
         }
 
@@ -257,7 +258,7 @@ namespace OutlookEnhanceAddin
 
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (ThisAddIn.olApp.ActiveWindow().CurrentItem().Attachments().Count == 0)
+            if (((MeetingItem)this.OutlookItem).Attachments().Count == 0)
             {
                 btnAttachments.Visible = false;
                 btnAttachments.Enabled = false;
