@@ -20,33 +20,45 @@ namespace VirtualViewHelper
             StringBuilder sb = new StringBuilder();
 
             ms.Application wordApp = new ms.Application();
-            ms.Document doc = wordApp.Documents.Open(ref sourceObj, missingObj, falseObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj);
-            doc.ShowSpellingErrors = false;
-            doc.ShowGrammaticalErrors = false;
-
-            MyDebug.Write("\twindows; " + doc.Windows.Count);
-            foreach (ms.Window window in doc.Windows)
+            ms.Document doc = null;
+            try
             {
-                MyDebug.Write("\t\tpanes; " + window.Panes.Count);
-                foreach (ms.Pane pane in window.Panes)
-                {
-                    MyDebug.Write("\t\t\tpages: " + pane.Pages.Count);
-                    for (int i = 1; i <= pane.Pages.Count; i++)
-                    {
-                        ms.Page p = pane.Pages[i];
-                        MyDebug.Write("\t\t\t\t\tpage " + i);
-                        using (var mem = new MemoryStream((byte[])p.EnhMetaFileBits))
-                        {
-                            Image img = Image.FromStream(mem);
-                            sb.Append(ImageParser.Parse(new Bitmap(img)));
-                        }
+                doc = wordApp.Documents.Open(ref sourceObj, missingObj, falseObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj, missingObj);
+                doc.ShowSpellingErrors = false;
+                doc.ShowGrammaticalErrors = false;
 
+                MyDebug.Write("\twindows; " + doc.Windows.Count);
+                foreach (ms.Window window in doc.Windows)
+                {
+                    MyDebug.Write("\t\tpanes; " + window.Panes.Count);
+                    foreach (ms.Pane pane in window.Panes)
+                    {
+                        MyDebug.Write("\t\t\tpages: " + pane.Pages.Count);
+                        for (int i = 1; i <= pane.Pages.Count; i++)
+                        {
+                            ms.Page p = pane.Pages[i];
+                            MyDebug.Write("\t\t\t\t\tpage " + i);
+                            using (var mem = new MemoryStream((byte[])p.EnhMetaFileBits))
+                            {
+                                using (Image img = Image.FromStream(mem))
+                                using (Bitmap page = new Bitmap(img))
+                                {
+                                    sb.Append(ImageParser.Parse(page));
+                                }
+                            }
+
+                        }
                     }
                 }
             }
-
-            doc.Close(missingObj, missingObj, missingObj);
-            wordApp.Quit(missingObj, missingObj, missingObj);
+            finally
+            {
+                if (doc != null)
+                {
+                    doc.Close(missingObj, missingObj, missingObj);
+                }
+                wordApp.Quit(missingObj, missingObj, missingObj);
+            }
 
             return sb.ToString();
         }

@@ -57,6 +57,7 @@ namespace VirtualViewHelper
                             bestOrientation = i;
                         }
                         fltr = null;
+                        bmp.Dispose();
                         bmp = null;
                     }
                 }
@@ -80,6 +81,7 @@ namespace VirtualViewHelper
                     imgStream.SetLength(0);
                     bmp.Save(imgStream, ImageFormat.Tiff);
                     imgStream.Position = 0;
+                    bmp.Dispose();
 
                     Filter fltr = new Filter();
                     ret = fltr.ParseStream(imgStream);
@@ -94,6 +96,11 @@ namespace VirtualViewHelper
                 }
             }
 
+            if (massage)
+            {
+                source.Dispose();
+            }
+
             MyDebug.Write("retval: " + ret);
             return ret;
         }
@@ -101,7 +108,8 @@ namespace VirtualViewHelper
         private static Bitmap MassageImage(Bitmap bmp)
         {
             MyDebug.Write(">>>ImageParser::MassageImage");
-            using (Bitmap newbmp = AdjustContrast(grayscale ? GrayScale(bmp) : bmp, contrast))
+            using (Bitmap gray = grayscale ? GrayScale(bmp) : null)
+            using (Bitmap newbmp = AdjustContrast(gray ?? bmp, contrast))
             {
                 int width = Convert.ToInt32(bmp.Width * sizer);
                 int height = Convert.ToInt32(bmp.Height * sizer);
@@ -130,6 +138,8 @@ namespace VirtualViewHelper
             Attributes.SetGamma(1f, ColorAdjustType.Bitmap);
             Graphics g = Graphics.FromImage(Adjusted);
             g.DrawImage(source, new Rectangle(0, 0, Adjusted.Width, Adjusted.Height), 0, 0, source.Width, source.Height, GraphicsUnit.Pixel, Attributes);
+            g.Dispose();
+            Attributes.Dispose();
 
             return Adjusted;
         }

@@ -21,13 +21,13 @@ namespace VirtualViewHelper
             try
             {
                 string path = string.Format("{0}\\{1}.log", Environment.ExpandEnvironmentVariables("%temp%"), assemblyName);
-                if (tw == null)
-                {
-                    tw = File.AppendText(path);
-                }
-
                 lock(lockObj)
                 { 
+                    if (tw == null)
+                    {
+                        tw = File.AppendText(path);
+                    }
+
                     try
                     {
                         tw.Write(line);

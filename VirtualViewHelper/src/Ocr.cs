@@ -34,8 +34,9 @@ namespace VirtualViewHelper {
 						} else {
 							MyDebug.Write("\tunknown file");
 							Filter filter = new Filter();
-							FileStream stream = File.OpenRead(source);
-							result = filter.ParseStream(stream);
+							using (FileStream stream = File.OpenRead(source)) {
+								result = filter.ParseStream(stream);
+							}
 						}
 
 						break;
@@ -58,6 +59,9 @@ namespace VirtualViewHelper {
 				// finally
 				if (image != null) {
 					result = ImageParser.Parse(image);
+					if (!(source is Bitmap)) {
+						image.Dispose();
+					}
 				}
 
 			}

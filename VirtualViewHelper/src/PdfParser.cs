@@ -115,6 +115,7 @@ namespace VirtualViewHelper {
                                     }
                                     bmp.UnlockBits(bmpData);
                                     str.Append(ImageParser.Parse(bmp));
+                                    bmp.Dispose();
 
                                     break;
                             }
@@ -123,6 +124,8 @@ namespace VirtualViewHelper {
                         }
                     }
                 }
+
+                pdf.Dispose();
 
                 return str.ToString();
         }

@@ -16,6 +16,7 @@ namespace VirtualViewHelper
 
             if (!NativeMethods.OpenPrinter(",XcvMonitor " + portType, out hPrinter, ref defaults))
             {
+                throw new System.ComponentModel.Win32Exception();
             } 
             try
             {
@@ -43,6 +44,7 @@ namespace VirtualViewHelper
                 {
                     if(!NativeMethods.XcvDataW(hPrinter, "AddPort", pIn2, cbSize, out pOutputData, cbOut, out cbSize, out cbOut))
                     {
+                        throw new System.ComponentModel.Win32Exception();
                     }
                 }
                 finally
@@ -62,10 +64,14 @@ namespace VirtualViewHelper
             bool exists = false;
             string printername = "testing:";
             RegistryKey rk = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\Print\\Monitors\\Redirected Port\\Ports", true);
+            if (rk == null) {
+                return;
+            }
             string[] names = rk.GetSubKeyNames();
             
             foreach(string name in names) {
                 if(name == printername) {
+                    rk.Close();
                     rk = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\Print\\Monitors\\Redirected Port\\Ports\\" + printername, true);
                     exists = true;
                     break;
